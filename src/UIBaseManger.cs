@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// On the Canvas. Keeps one window of each UIBase type, loading Resources/UI/&lt;Type&gt; under the
+/// Canvas the first time it is asked for. At start it loads the global panels (loading, toast,
+/// VIP) and opens the main UI.
+/// </summary>
+public class UIBaseManger : MonoBehaviour
+{
+    public static UIBaseManger Instance;
+    private Dictionary<Type, UIBase> windows = new Dictionary<Type, UIBase>();
+
+    void Awake()
+    {
+        Instance = this;
+        foreach (string name in new[] { "LoadingPanel", "AlertGlobalTipPanel", "VipPanel" })
+        {
+            GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + name), transform);
+            go.name = name;
+            go.SetActive(false);
+        }
+    }
+
+    void Start()
+    {
+        Open();
+    }
+
+    /// <summary>
+    /// The one window of type T; a new one is loaded, initialised and left hidden until opened.
+    /// </summary>
+    public static T GetWindow<T>() where T : UIBase
+    {
+        UIBase window;
+        if (!Instance.windows.TryGetValue(typeof(T), out window) || window == null)
+        {
+            GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), Instance.transform);
+            go.name = typeof(T).Name;
+            window = go.GetComponent<T>();
+            Instance.windows[typeof(T)] = window;
+            window.Init();
+            go.SetActive(false);
+        }
+        return (T)window;
+    }
+
+    /// <summary>Closes the open popups.</summary>
+    public static void ClosePopPanel()
+    {
+        foreach (UIBase window in Instance.windows.Values.ToList())
+        {
+            if (window != null && window.IsPopup && window.gameObject.activeSelf)
+            {
+                window.Close();
+            }
+        }
+    }
+
+    /// <summary>Closes every open window, the main UI included.</summary>
+    public static void CloseOpenPane()
+    {
+        foreach (UIBase window in Instance.windows.Values.ToList())
+        {
+            if (window != null && window.gameObject.activeSelf)
+            {
+                window.Close();
+            }
+        }
+    }
+
+    /// <summary>Shows the main UI: the side catalogue, the bottom-right menu and the top bar.</summary>
+    public void Open()
+    {
+        GetWindow<LeftMenuManger>().Open(string.Empty);
+        GetWindow<RightBottomPanel>().Open(string.Empty);
+        GetWindow<TopOpratePanel>().Open(string.Empty);
+    }
+}
