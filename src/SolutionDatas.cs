@@ -96,7 +96,7 @@ public class RoomWallDto
     public List<RoomWallHoleDto> WallHoleList;
 }
 
-/// <summary>A door or window in a wall: Offset from the wall's begin point, along the wall.</summary>
+/// <summary>A door or window in a wall; Offset is the distance along the wall from its begin point to the hole's centre.</summary>
 public class RoomWallHoleDto
 {
     public string gUID;

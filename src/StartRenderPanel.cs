@@ -21,8 +21,8 @@ public class StartRenderPanel : UIBase
         startBtn.onClick.AddListener(() =>
         {
             Close();
-            CUserInterface.userInterface.fnStartCloudRender();
             UIBaseManger.Instance.Open();
+            CUserInterface.userInterface.fnStartCloudRender();
         });
         closeBtn.onClick.AddListener(() =>
         {
