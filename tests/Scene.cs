@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The program as the start command runs it: server stand-in, scene, headless player.</summary>
+public class Scene
+{
+    static StandInServer server;
+    public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "homedesign-tests-" + Environment.ProcessId);
+
+    public Scene()
+    {
+        if (server == null)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Environment.SetEnvironmentVariable("SERVER_URL", "http://127.0.0.1:" + port);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
+            server = StandInServer.Start(port);
+        }
+        HeadlessPlayer.Reset();
+        ZFTools.IsVip = false;
+        Program.BuildScene();
+        HeadlessPlayer.RunUntilIdle();
+    }
+
+    public string Do(string line)
+    {
+        return HeadlessPlayer.Execute(line);
+    }
+}
