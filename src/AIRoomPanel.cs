@@ -22,8 +22,8 @@ public class AIRoomPanel : LeftSingleBase
         }
         startBtn.onClick.AddListener(() =>
         {
-            CUserInterface.userInterface.fnStartAiRoom(styleDrop.captionText.text);
             AiRoomCancelPanel.Instance.Open();
+            CUserInterface.userInterface.fnStartAiRoom(styleDrop.captionText.text);
             Close();
         });
         closeBtn.onClick.AddListener(Close);

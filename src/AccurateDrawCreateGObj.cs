@@ -18,8 +18,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
     }
 
     /// <summary>
-    /// 用方案重建绘图引擎的数据。孔洞所在的墙与另一房间中两端相同的墙是同一堵墙的两面；
-    /// 孔洞的偏移是其中心到墙起点的距离。
+    /// 用方案重建绘图引擎的数据。精度版中每个房间列出自己那一面墙（各有 GUID）：孔洞所在的墙与
+    /// 另一房间中两端相同的墙是同一堵墙的两面，同一孔洞（同一 GUID）只建一次；孔洞的偏移是其中心到墙起点的距离。
     /// </summary>
     public void FillDrawingEnginee(HouseLayoutSolutionDto dto)
     {
@@ -41,11 +41,6 @@ public class AccurateDrawCreateGObj : MonoBehaviour
                     continue;
                 }
                 GaiaWall gaiaWall = new GaiaWall { GUID = guid, StartingPoint = Point(wall.BeginX, wall.BeginY), EndingPoint = Point(wall.EndX, wall.EndY) };
-                if (walls.Exists(w => w.GUID == guid))
-                {
-                    // 两个房间共用的墙：后一个房间得到自己的一面（新 GUID），方向相反
-                    gaiaWall = new GaiaWall { GUID = System.Guid.NewGuid().ToString(), StartingPoint = gaiaWall.EndingPoint, EndingPoint = gaiaWall.StartingPoint };
-                }
                 gaiaRoom.AddWall(gaiaWall);
                 walls.Add(gaiaWall);
             }

@@ -355,8 +355,8 @@ public partial class CHouse3D : MonoBehaviour
     private GameObject house3D;
 
     /// <summary>
-    /// 把打开的方案搭成场景物体（都以 GUID 命名）：墙（wallmesh_a、wallmesh_b，ConsolidationMesh 为墙顶面），
-    /// 房间（隐藏的 Ceiling），产品（灯带关着的 Light，柱子带四个角的 Furniture01..04，顶点 0 在地面、1 在顶上）。
+    /// 渲染请求要从场景读的物体（以 GUID 命名）：墙（ConsolidationMesh 为墙顶面），
+    /// 柱子（四个角的 Furniture01..04，顶点 0 在地面、1 在顶上）。
     /// </summary>
     public void Create3DHouse()
     {
@@ -374,8 +374,6 @@ public partial class CHouse3D : MonoBehaviour
                 continue;
             }
             GameObject wallObj = Part(wall.gUID, house3D);
-            Part("wallmesh_a", wallObj);
-            Part("wallmesh_b", wallObj);
             Vector3 b = new Vector3(ShareMethods.ToScene(wall.BeginX), ShareMethods.ToScene(wall.Height), ShareMethods.ToScene(wall.BeginY));
             Vector3 e = new Vector3(ShareMethods.ToScene(wall.EndX), b.y, ShareMethods.ToScene(wall.EndY));
             Vector3 d = e - b;
@@ -384,34 +382,20 @@ public partial class CHouse3D : MonoBehaviour
             mesh.vertices = new[] { b + n, e + n, e - n, b - n };
             mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
         }
-        foreach (RoomDto room in design.RoomList)
-        {
-            if (room != null)
-            {
-                Part("Ceiling", Part(room.gUID, house3D)).SetActive(false);
-            }
-        }
         foreach (RoomProductDto product in design.ProductList)
         {
-            if (product == null || product.DeleteStatus == (int)EBoolean.True)
+            if (product == null || product.DeleteStatus == (int)EBoolean.True || product.ProductType != 2)
             {
                 continue;
             }
             GameObject obj = Part(product.gUID, house3D);
             obj.transform.position = new Vector3(ShareMethods.ToScene(product.X), ShareMethods.ToScene(product.Z), ShareMethods.ToScene(product.Y));
             obj.transform.eulerAngles = new Vector3(0, (float)product.RotationY, 0);
-            if (product.ProductType == 1)
+            // 角的顺序 1、3、2、4 绕柱一周
+            for (int i = 0; i < 4; i++)
             {
-                obj.AddComponent<Light>().enabled = false;
-            }
-            else if (product.ProductType == 2)
-            {
-                // 角的顺序 1、3、2、4 绕柱一周
-                for (int i = 0; i < 4; i++)
-                {
-                    Vector3 corner = new Vector3((i == 0 || i == 3 ? -1 : 1) * ShareMethods.ToScene(product.Length) / 2, 0, (i == 0 || i == 2 ? -1 : 1) * ShareMethods.ToScene(product.Width) / 2);
-                    Part("Furniture0" + (i + 1), obj).AddComponent<MeshFilter>().mesh.vertices = new[] { corner, corner + new Vector3(0, ShareMethods.ToScene(product.Height), 0) };
-                }
+                Vector3 corner = new Vector3((i == 0 || i == 3 ? -1 : 1) * ShareMethods.ToScene(product.Length) / 2, 0, (i == 0 || i == 2 ? -1 : 1) * ShareMethods.ToScene(product.Width) / 2);
+                Part("Furniture0" + (i + 1), obj).AddComponent<MeshFilter>().mesh.vertices = new[] { corner, corner + new Vector3(0, ShareMethods.ToScene(product.Height), 0) };
             }
         }
     }

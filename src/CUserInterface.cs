@@ -197,6 +197,7 @@ public class CUserInterface : MonoBehaviour
             yield return null;
         }
         aiRoomCoroutine = null;
+        AiRoomCancelPanel.Instance.Close();
         PCController.pcController.showAlertMessage("智能设计完成", 3f);
     }
 

@@ -24,7 +24,7 @@ public class DownloadManage : MonoBehaviour
     {
         string path = ShareMethods.ReturnPanoramaChoosePath(url, solutionID);
         // 已下载过的从本地读取
-        bool cached = ShareMethods.downloadedURL.Contains(path) && File.Exists(path);
+        bool cached = ShareMethods.downloadedURL.Contains(url) && File.Exists(path);
         WWW www = new WWW(cached ? "file://" + path : url);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
@@ -36,7 +36,7 @@ public class DownloadManage : MonoBehaviour
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, www.bytes);
-            ShareMethods.downloadedURL.Add(path);
+            ShareMethods.downloadedURL.Add(url);
         }
         Texture2D tex = www.texture;
         ShareMethods.shareMethods.textureAssetDic[url] = tex;

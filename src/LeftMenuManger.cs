@@ -195,7 +195,7 @@ public class LeftMenuManger : UIBase
     /// </summary>
     private void SetPageIndex(int index)
     {
-        pageText.text = string.Format("{0}/{1}页", index, PageCount);
+        pageText.text = string.Format("{0}/{1}页", index, Mathf.Max(PageCount, 1));
     }
     private int CurrentPage = 1;
     private int pageIndex = 1;
@@ -372,7 +372,7 @@ public class LeftMenuManger : UIBase
 
         sureGotoBtn.onClick.AddListener(() =>
         {
-            gotoPanel.SetActive(false);
+            GoToState = false;
             // TryParse leaves 0 on bad input, and 0 falls into the "wrong page" alert.
             int index;
             int.TryParse(gotoInput.text, out index);
@@ -526,7 +526,7 @@ public class LeftMenuManger : UIBase
             }
         }
         // Finishes a goto: once the slots up to the target page exist, it jumps there and clears
-        // the flag. The y uses currentPage, not currentPage-1 as the buttons do.
+        // the flag.
         if (isGoto)
         {
             int index;
@@ -534,7 +534,7 @@ public class LeftMenuManger : UIBase
             currentPage = index;
             if (ProductParent.childCount >= ((index-1)*10))
             {
-                parent.localPosition = new Vector3(parent.localPosition.x, (770) * currentPage, parent.localPosition.z);
+                parent.localPosition = new Vector3(parent.localPosition.x, (770) * (currentPage - 1), parent.localPosition.z);
                 isGoto = false;
             }
         }
@@ -685,14 +685,13 @@ public class LeftMenuManger : UIBase
         else if (searchInput.gameObject.activeSelf)
         {
             string keyValue = searchInput.text;
-            // Search and favourite sets request PageIndex rather than index.
-            PCController.pcController.personGetProducts(GetData(null, keyValue, PageIndex, isClickFavriout), SearchCallback);
+            PCController.pcController.personGetProducts(GetData(null, keyValue, index, isClickFavriout), SearchCallback);
         }
         else
         {
             if (isFavrioutZuhe)
             {
-                PCController.pcController.personFavriouAllGroups(PageIndex, FavrioutZuHeCallBack);
+                PCController.pcController.personFavriouAllGroups(index, FavrioutZuHeCallBack);
             }
             else
             {
@@ -1086,6 +1085,7 @@ public class LeftMenuManger : UIBase
                 pagePanel.SetActive(true);
                 filtBtn.gameObject.SetActive(true);
                 showBtn.gameObject.SetActive(true);
+                DestroyExitPrefab();
                 PageIndex = 2;
                 text.text = item.GetComponent<LeftMenuCtor>().data.Title;
 
@@ -1142,7 +1142,7 @@ public class LeftMenuManger : UIBase
         {
             filtBtn.gameObject.SetActive(true);
             showBtn.gameObject.SetActive(true);
-
+            DestroyExitPrefab();
             PageIndex = 2;
             if (curLeftMenuLevel2 != null)
             {
@@ -1202,6 +1202,7 @@ public class LeftMenuManger : UIBase
     /// </summary>
     public void OnClickLevel3(GameObject item)
     {
+        DestroyExitPrefab();
         PageIndex = 2;
         filtBtn.gameObject.SetActive(true);
         showBtn.gameObject.SetActive(true);
@@ -1304,11 +1305,9 @@ public class LeftMenuManger : UIBase
     /// </summary>
     private void SearchCallback(bool state, GetProductDetailsResponseData data)
     {
-        // Reads the result before checking success, so a failed response with a null Result throws
-        // here.
-        RecorMsg(data.Result.Products.Count);
         if (state && data.IsOperationSuccess && data.Result.Products.Count >= 0)
         {
+            RecorMsg(data.Result.RecordCount);
 
             pagePanel.SetActive(true);
             // Example: RecordCount 23 gives ceil(2.3) = 3 pages.

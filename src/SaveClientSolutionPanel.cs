@@ -235,12 +235,12 @@ public class SaveClientSolutionPanel : UIBase
         if (dto.houseSolutionArea != null)
         {
             villageName.text = dto.houseSolutionArea.CommunityName;
-            province.captionText.text = dto.houseSolutionArea.Province;
-            city.captionText.text = dto.houseSolutionArea.City;
-            country.captionText.text = dto.houseSolutionArea.County;
-
-            // Captions are set directly, so the values shown may not be in the dropdown options.
-            houseBuild.captionText.text = dto.houseSolutionArea.HouseType;
+            // Picked by value: a pick refills the lower lists, and a dropdown shows its value when
+            // first shown.
+            province.value = province.options.FindIndex(o => o.text == dto.houseSolutionArea.Province);
+            city.value = city.options.FindIndex(o => o.text == dto.houseSolutionArea.City);
+            country.value = country.options.FindIndex(o => o.text == dto.houseSolutionArea.County);
+            houseBuild.value = _houseBuild.IndexOf(dto.houseSolutionArea.HouseType);
 
         }
         string clientInfo = ZFTools.GetCurSelectClientDataJsonStr();
@@ -483,24 +483,30 @@ public class SaveClientSolutionPanel : UIBase
     void RefreshProvinceAndCity()
     {
         var ddic = RoomStyleAndType.Instance.proviceDic;
-        province.ClearOptions();
-        List<string> proviceList = new List<string>();
-        foreach (var item in ddic.Keys)
+        // The province list is filled once and the city list again only for another province, as
+        // clearing a list resets its pick.
+        if (province.options.Count == 0)
         {
-            proviceList.Add(item);
+            province.ClearOptions();
+            List<string> proviceList = new List<string>();
+            foreach (var item in ddic.Keys)
+            {
+                proviceList.Add(item);
+            }
+            province.AddOptions(proviceList);
         }
-        province.AddOptions(proviceList);
 
         #region 市
-        city.ClearOptions();
-        List<string> cityList = new List<string>();
-        // Looks up the cities of the selected province. If the caption is not a key in the
-        // dictionary, this lookup throws.
-        foreach (var item in ddic[province.captionText.text])
+        if (city.options.Count == 0 || !ddic[province.captionText.text].ContainsKey(city.captionText.text))
         {
-            cityList.Add(item.Key);
+            city.ClearOptions();
+            List<string> cityList = new List<string>();
+            foreach (var item in ddic[province.captionText.text])
+            {
+                cityList.Add(item.Key);
+            }
+            city.AddOptions(cityList);
         }
-        city.AddOptions(cityList);
         #endregion
 
         #region 地区

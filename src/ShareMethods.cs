@@ -15,9 +15,9 @@ public class ShareMethods : MonoBehaviour
     public static bool is3D;
     /// <summary>3D 中点选的房间 GUID（可含多个）；为空时所有房间都参与渲染。</summary>
     public static string currentClickRoomGUID = string.Empty;
-    /// <summary>方案的毫米除以 exceptNum 为渲染高度单位，再除以 10 为场景单位。</summary>
-    public static float exceptNum = 10f;
-    /// <summary>已下载（缓存到本地）的全景路径。</summary>
+    /// <summary>方案的毫米除以 exceptNum 为渲染高度单位（分米），再除以 10 为场景单位（米）。</summary>
+    public static float exceptNum = 100f;
+    /// <summary>已下载（缓存到本地）的全景 URL。</summary>
     public static List<string> downloadedURL = new List<string>();
 
     /// <summary>已下载的全景贴图，按 URL。</summary>

@@ -80,12 +80,14 @@ public class RoomWallDto
     public double EndY;
     public double Height;
     public double Thickness;
-    /// <summary>Rooms on the A face and the B face of the wall (empty when none).</summary>
+    /// <summary>Rooms on the A face and the B face of the wall (empty when none). In an Accurate design
+    /// each room lists its own face of a shared wall, so the B room is empty.</summary>
     public string WallMeshARoomGUID;
     public string WallMeshBRoomGUID;
     public int WallMeshATextureID;
     public int WallMeshBTextureID;
     public string WallMeshATiJiaoXianID;
+    /// <summary>The faces' line heights are in render units (mm / exceptNum), as the request sends them.</summary>
     public double WallMeshATiJiaoXianHeight;
     public string WallMeshADingXianID;
     public double WallMeshADingXianHeight;
@@ -96,7 +98,7 @@ public class RoomWallDto
     public List<RoomWallHoleDto> WallHoleList;
 }
 
-/// <summary>A door or window in a wall; Offset is the distance along the wall from its begin point to the hole's centre.</summary>
+/// <summary>A door or window in a wall; Offset is the distance along the wall from its begin point to the hole's near edge.</summary>
 public class RoomWallHoleDto
 {
     public string gUID;

@@ -72,11 +72,9 @@ public class ViewSolutionsDetailsPanel : UIView
         {
             solutionImage.texture = null;
 
-            // The upper clamp is PageCount, not PageCount - 1, so PageIndex++ on the last page can
-            // move one past it; the counter then reads e.g. "4/3" with three images.
             if (value >= PageCount)
             {
-                value = PageCount;
+                value = PageCount - 1;
             }
             if (value <= 0)
             {
@@ -145,21 +143,20 @@ public class ViewSolutionsDetailsPanel : UIView
             {
                 return;
             }
-            // The sprite only changes when the request succeeds, but the stored state flips at
-            // once, so a failed request leaves state and icon out of step.
+            // State and sprite change only when the server took the request.
             ZFTools.RoomSolutionState(value, Result.GUID, (n) =>
             {
 
                 if (n)
                 {
                     FavrioutImage.sprite = value ? favrioutSprite : unFavrioutSprite;
+                    favrioutSate = value;
                 }
                 else
                 {
                     return;
                 }
             });
-            favrioutSate = value;
 
         }
     }
@@ -466,6 +463,7 @@ public class ViewSolutionsDetailsPanel : UIView
         Resources.UnloadUnusedAssets();
         pageIndex = 0;
         StopAllCoroutines();
+        editorState = false;
         editOrSaveGame.SetActive(false);
         TempIndex = 0;
         PageCount = 0;

@@ -15,7 +15,7 @@ using System.Threading;
 
 /// <summary>
 /// POST /&lt;method&gt; with a JSON request answers {IsOperationSuccess, ErrorMessage, Result}.
-/// GET /images/&lt;name&gt;_&lt;w&gt;x&lt;h&gt;.png answers a blank PNG of that size; GET /share/… a page showing a shared panorama.
+/// GET /images/&lt;name&gt;-&lt;w&gt;x&lt;h&gt;.png answers a blank PNG of that size; GET /share/… a page showing a shared panorama.
 /// Clients, saved designs, renders and favourites are kept in memory.
 /// </summary>
 public class StandInServer
@@ -58,8 +58,8 @@ public class StandInServer
         foreach (JsonNode menu in menus) CompleteMenu(menu.AsObject(), 0);
         foreach (JsonObject p in products)
         {
-            p["ButtonImageUrl"] ??= "/images/product" + p["ID"] + "_200x200.png";
-            p["SmallImageURL"] ??= "/images/product" + p["ID"] + "_120x120.png";
+            p["ButtonImageUrl"] ??= "/images/product" + p["ID"] + "-200x200.png";
+            p["SmallImageURL"] ??= "/images/product" + p["ID"] + "-120x120.png";
         }
 
         baseUrl = "http://127.0.0.1:" + port;
@@ -294,8 +294,8 @@ public class StandInServer
             ["ExportImageType"] = render["ExportImageType"].DeepClone(),
             ["Progress"] = progress,
             ["IsFinished"] = progress == 100,
-            ["ImageURL"] = progress == 100 ? "/images/render" + id + "_" + w + "x" + h + ".png" : "",
-            ["SmallImageURL"] = progress == 100 ? "/images/render" + id + "_s_" + w / 8 + "x" + h / 8 + ".png" : "",
+            ["ImageURL"] = progress == 100 ? "/images/render" + id + "-" + w + "x" + h + ".png" : "",
+            ["SmallImageURL"] = progress == 100 ? "/images/render" + id + "-s-" + w / 8 + "x" + h / 8 + ".png" : "",
         });
     }
 
@@ -407,10 +407,10 @@ public class StandInServer
     #endregion
 
     #region 图片
-    /// <summary>A blank (white, 1-bit grey) PNG whose size is in the name: room_800x600.png.</summary>
+    /// <summary>A blank (white, 1-bit grey) PNG whose size is in the name: room-800x600.png.</summary>
     byte[] Png(string name)
     {
-        Match m = Regex.Match(name, @"_(\d{1,4})x(\d{1,4})\.png$");
+        Match m = Regex.Match(name, @"-(\d{1,4})x(\d{1,4})\.png$");
         if (!m.Success) return null;
         int w = int.Parse(m.Groups[1].Value), h = int.Parse(m.Groups[2].Value);
         if (w == 0 || h == 0) return null;

@@ -83,7 +83,6 @@ public static class HeadlessPlayer
                 ScrollRect s = g.GetComponent<ScrollRect>() ?? throw new PlayerError("no ScrollRect at " + g.name);
                 if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) throw new PlayerError("not a number: " + rest);
                 s.content.localPosition = new Vector3(s.content.localPosition.x, y, s.content.localPosition.z);
-                s.onValueChanged.Invoke(s.normalizedPosition);
                 return;
             case "tap":
                 Input.pressed = true;
@@ -143,6 +142,7 @@ public static class HeadlessPlayer
                 Toggle o => o.isOn ? " [on]" : " [off]",
                 Image i when i.sprite != null => " [image " + i.sprite.name + " " + (int)i.sprite.rect.width + "x" + (int)i.sprite.rect.height + "]",
                 RawImage r when r.texture != null => " [texture " + r.texture.width + "x" + r.texture.height + "]",
+                Renderer m when m.material.mainTexture != null => " [texture " + m.material.mainTexture.width + "x" + m.material.mainTexture.height + "]",
                 _ => "",
             };
             if (c is Selectable s && !s.interactable) line += " [disabled]";

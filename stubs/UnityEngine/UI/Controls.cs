@@ -115,4 +115,14 @@ public class ScrollRect : UIBehaviour
         }
     }
     public Vector2 normalizedPosition => new Vector2(0, verticalNormalizedPosition);
+    Vector3 prevPosition; int prevItems = -1;
+    // Like Unity's LateUpdate: content moved, or its layout changed (items added or removed), raises onValueChanged.
+    void Update()
+    {
+        if (content == null) return;
+        int items = content.GetComponentsInChildren<Transform>().Length;
+        if (content.localPosition == prevPosition && items == prevItems) return;
+        prevPosition = content.localPosition; prevItems = items;
+        onValueChanged.Invoke(normalizedPosition);
+    }
 }
