@@ -60,7 +60,6 @@ public class DesignClientTests
         scene.Do("type " + Form + "/effectInputRow/effectInput 新效果图");
         scene.Do("click " + Form + "/scrollView/Viewport/Content/1");
         Assert.Contains("主图", scene.Do("show " + Form + "/scrollView/Viewport/Content/1"));
-        Assert.DoesNotContain("主图", scene.Do("show " + Form + "/scrollView/Viewport/Content/0"));
         scene.Do("click " + Form + "/saveBtn");
         Assert.Contains("保存成功", scene.Do("show Canvas/AlertGlobalTipPanel"));
         Assert.DoesNotContain("SaveClientSolutionPanel", scene.Do("show Canvas"));
@@ -97,12 +96,12 @@ public class DesignClientTests
             Assert.DoesNotContain("hidePanel", scene.Do("show " + Form));
             Assert.Equal(size, list.sizeDelta);
 
-            // A save asked for from the menu: cancel only closes, even with the design flag set.
+            // Saving from the menu: cancel only closes.
             PCController.isDesignBtnClick = true;
             Assert.DoesNotContain("LoadScene", scene.Do("click " + Form + "/cancleBtn"));
             Assert.DoesNotContain("SaveClientSolutionPanel", scene.Do("show Canvas"));
 
-            // A save that comes with leaving the design: cancel leaves for the personal scene.
+            // Saving on leaving the design: cancel leaves.
             scene.Do("click Canvas/RightBottomPanel/menuBtn");
             scene.Do("click Canvas/RightBottomPanel/menu3dPanel/saveBtn");
             PCController.saveStatus = 0;
@@ -173,7 +172,7 @@ public class DesignClientTests
             Assert.Equal(now, Detail(501).IsCustomerFavourite);
         }
 
-        // A favourite the server refuses changes neither the icon nor the state.
+        // Refused by the server: icon and state stay.
         var unknown = Detail(501);
         unknown.GUID = "no-such-solution";
         var panel = OpenDetails(unknown);

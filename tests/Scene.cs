@@ -27,6 +27,13 @@ public class Scene
         }
         HeadlessPlayer.Reset();
         ZFTools.IsVip = false;
+        ShareMethods.is3D = false;
+        ShareMethods.currentProgramData = null;
+        ShareMethods.currentClickRoomGUID = string.Empty;
+        PCController.saveStatus = 0;
+        PCController.isDesignBtnClick = false;
+        PCController.isNewBuildBtnClick = false;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Program.BuildScene();
         HeadlessPlayer.RunUntilIdle();
     }

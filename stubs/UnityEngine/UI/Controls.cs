@@ -108,11 +108,7 @@ public class ScrollRect : UIBehaviour
     public float verticalNormalizedPosition
     {
         get => Range <= 0 ? 1 : 1 - content.localPosition.y / Range;
-        set
-        {
-            content.localPosition = new Vector3(content.localPosition.x, (1 - value) * Math.Max(0, Range), content.localPosition.z);
-            onValueChanged.Invoke(normalizedPosition);
-        }
+        set => content.localPosition = new Vector3(content.localPosition.x, (1 - value) * Math.Max(0, Range), content.localPosition.z);
     }
     public Vector2 normalizedPosition => new Vector2(0, verticalNormalizedPosition);
     Vector3 prevPosition; int prevItems = -1;
