@@ -15,11 +15,7 @@ public class AIRoomPanel : LeftSingleBase
     {
         // The cancel panel lives at the root and hides itself in its Start, so it is made now,
         // well before the first generation opens it.
-        if (AiRoomCancelPanel.Instance == null)
-        {
-            GameObject go = Instantiate(Resources.Load<GameObject>("UI/AiRoomCancelPanel"));
-            go.name = "AiRoomCancelPanel";
-        }
+        Instantiate(Resources.Load<GameObject>("UI/AiRoomCancelPanel")).name = "AiRoomCancelPanel";
         startBtn.onClick.AddListener(() =>
         {
             AiRoomCancelPanel.Instance.Open();

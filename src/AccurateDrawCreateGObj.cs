@@ -4,7 +4,8 @@ using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 
 /// <summary>
-/// 精度版方案在绘图引擎中的数据：房间、墙（场景单位，X/Z 平面）、双面孔洞、地面标记。
+/// An Accurate design in the drawing engine: its rooms, walls (scene units, X/Z plane) and the holes
+/// between two rooms.
 /// </summary>
 public class AccurateDrawCreateGObj : MonoBehaviour
 {
@@ -18,8 +19,9 @@ public class AccurateDrawCreateGObj : MonoBehaviour
     }
 
     /// <summary>
-    /// 用方案重建绘图引擎的数据。精度版中每个房间列出自己那一面墙（各有 GUID）：孔洞所在的墙与
-    /// 另一房间中两端相同的墙是同一堵墙的两面，同一孔洞（同一 GUID）只建一次；孔洞的偏移是其中心到墙起点的距离。
+    /// Rebuilds the engine's data from the design. In an Accurate design each room lists its own face
+    /// of a wall (each with its GUID); two faces in different rooms with the same ends are one wall,
+    /// and a hole in it becomes one 墙面双面孔 joining the two faces.
     /// </summary>
     public void FillDrawingEnginee(HouseLayoutSolutionDto dto)
     {
@@ -45,55 +47,27 @@ public class AccurateDrawCreateGObj : MonoBehaviour
                 walls.Add(gaiaWall);
             }
             context.AddRoom(gaiaRoom);
-
-            if (room.FloorMarkList == null)
-            {
-                continue;
-            }
-            foreach (RoomMarkDto mark in room.FloorMarkList)
-            {
-                // 标记编码同 CreateCADResult：地台 7，空调箱 5，出风口 2，暖气 3，回风口 4
-                int index = System.Array.IndexOf(new[] { 7, 5, 2, 3, 4 }, mark.MarkType);
-                if (index < 0)
-                {
-                    continue;
-                }
-                RoomFloorMark floorMark = new RoomFloorMark { RoomFloorMarkType = (RoomFloorMarkType)index, Position = new Vector3(ShareMethods.ToScene(mark.X), 0, ShareMethods.ToScene(mark.Y)) };
-                floorMark.Specification.Length = ShareMethods.ToScene(mark.Length);
-                floorMark.Specification.Width = ShareMethods.ToScene(mark.Width);
-                context.AddRoomFloorMark(floorMark);
-            }
         }
 
         foreach (GaiaWall face in walls)
         {
-            RoomWallDto wall = dto.WallList.Find(w => w != null && w.gUID == face.GUID);
-            if (wall == null)
+            GaiaWall back = walls.Find(w => w.Room != face.Room && SameLine(w, face));
+            if (back == null)
             {
                 continue;
             }
-            foreach (RoomWallHoleDto hole in wall.WallHoleList)
+            // 同一孔洞列在两面墙上，只建一次
+            foreach (RoomWallHoleDto hole in dto.WallList.Find(w => w != null && w.gUID == face.GUID).WallHoleList)
             {
                 if (hole == null || hole.DeleteStatus == (int)EBoolean.True || context.GetDoubleFaceAttachments().Exists(a => a.GUID == hole.gUID))
                 {
                     continue;
                 }
-                GaiaWall back = walls.Find(w => w.Room != face.Room && SameLine(w, face));
-                double length = Vector3.Distance(face.StartingPoint.ToVector3(), face.EndingPoint.ToVector3());
-                double offset = ShareMethods.ToScene(hole.Offset + hole.Width / 2);
                 DoubleFaceAttachment attachment = new DoubleFaceAttachment();
                 attachment.GUID = hole.gUID;
-                // 两面都在房间里的墙上的孔是墙面双面孔，否则按 HoleType：窗 1，门 0 与洞口 2
-                attachment.Type = back != null ? AttachmentType.墙面双面孔 : hole.HoleType == 1 ? AttachmentType.Window : AttachmentType.Door;
+                attachment.Type = AttachmentType.墙面双面孔;
                 attachment.AttachedWallFaceGUID = face.GUID;
-                attachment.OffsetOfFaceWallLineStartingPoint = offset;
-                if (back != null)
-                {
-                    attachment.AttachedWallBackGUID = back.GUID;
-                    attachment.OffsetOfBackWallLineStartingPoint = Close(back.StartingPoint, face.StartingPoint) ? offset : length - offset;
-                }
-                attachment.Specification.Length = ShareMethods.ToScene(hole.Width);
-                attachment.Specification.Width = ShareMethods.ToScene(wall.Thickness);
+                attachment.AttachedWallBackGUID = back.GUID;
                 context.AddDoubleFaceAttachment(attachment);
             }
         }

@@ -1,13 +1,13 @@
 using GaiaDrawingEnginee;
 
 /// <summary>
-/// 精度版（绘图引擎）的共用查找。
+/// Shared look-ups for Accurate designs (the drawing engine).
 /// </summary>
 public class AccurateDrawShareMathods
 {
     public static AccurateDrawShareMathods current = new AccurateDrawShareMathods();
 
-    /// <summary>绘图引擎中 GUID 为该墙 GUID 的墙，没有则为 null。</summary>
+    /// <summary>The drawing engine's wall with the wall's GUID, or null.</summary>
     public GaiaWall GetGaiaWallByWallGUID(string wallGUID)
     {
         return AccurateDrawCreateGObj.current.drawingEnginee.Result.DataContext.GetWall(wallGUID);

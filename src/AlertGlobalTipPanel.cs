@@ -15,7 +15,7 @@ public class AlertGlobalTipPanel : MonoBehaviour
         Instance = this;
     }
 
-    public void ShowTipsMessgae(string message, float seconds = 3f)
+    public void ShowTipsMessgae(string message, float seconds)
     {
         tipText.text = message;
         hideTime = Time.time + seconds;

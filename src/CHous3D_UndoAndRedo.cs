@@ -1,24 +1,16 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 3D 操作的撤销与重做记录（每条为一次操作的 JSON）。
+/// The undo and redo records of the 3D view.
 /// </summary>
 public class CHous3D_UndoAndRedo
 {
-    static CHous3D_UndoAndRedo instance;
-    public static CHous3D_UndoAndRedo Instance
-    {
-        get
-        {
-            if (instance == null) instance = new CHous3D_UndoAndRedo();
-            return instance;
-        }
-    }
+    public static readonly CHous3D_UndoAndRedo Instance = new CHous3D_UndoAndRedo();
 
-    public List<string> undoList = new List<string>();
-    public List<string> redoList = new List<string>();
+    List<string> undoList = new List<string>();
+    List<string> redoList = new List<string>();
 
-    /// <summary>清空全部撤销与重做记录。</summary>
+    /// <summary>Drops every undo and redo record.</summary>
     public void fnDestroyListAll()
     {
         undoList.Clear();

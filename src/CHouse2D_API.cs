@@ -1,5 +1,5 @@
 /// <summary>
-/// 2D 户型的开关：打开或关闭 2D 画房间的脚本。
+/// Switches the 2D room-drawing script on or off.
 /// </summary>
 public static class CHouse2D_API
 {

@@ -12,21 +12,19 @@ public partial class CHouse3D : MonoBehaviour
 
     public GameObject _3DCamera;
     public GameObject _3DTarget;
-    /// <summary>全景：quanJingObj 显示时 quanJingQiuObj（球）贴上全景图。</summary>
+    /// <summary>The panorama: while quanJingObj shows, the sphere quanJingQiuObj carries the image.</summary>
     public GameObject quanJingObj;
     public GameObject quanJingQiuObj;
 
     public string curPanoramaURL;
     public string curPanoramSolutionID;
     public bool isCheckQuanJingIn2D;
-    /// <summary>全景渲染时打开了全景相机。</summary>
+    /// <summary>A panorama render turned the panorama camera on.</summary>
     public bool isSetQuanJingCamera;
-    /// <summary>0 墙体全高，1 墙体降低，2 隐藏墙面（只留门窗）。</summary>
+    /// <summary>0 walls at full height, 1 walls lowered, 2 wall faces hidden (doors and windows stay).</summary>
     public int homeModeWallStatus;
-    /// <summary>已加入渲染数据的灯（产品 GUID）。</summary>
+    /// <summary>Product GUIDs of the lights already in the request.</summary>
     public List<string> addedLightGUID;
-    /// <summary>"1" 准备云渲染中，"0" 没有。</summary>
-    public string curCloudRenderStatus = "0";
 
     void Awake()
     {
@@ -139,7 +137,6 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
 
-    // 产品各部件的贴图
     void SetCloudRenderResultSubTex(CloudRenderResult cloudRender, RoomDto _room)
     {
         if (cloudRender.SubTexs == null)
@@ -167,12 +164,9 @@ public partial class CHouse3D : MonoBehaviour
             cloudRender.FloorMarks = new List<CloudRenderMarkDto>();
             cloudRender.WallMarks = new List<CloudRenderMarkDto>();
         }
-        if (_room.FloorMarkList != null)
+        foreach (RoomMarkDto mark in _room.FloorMarkList)
         {
-            foreach (RoomMarkDto mark in _room.FloorMarkList)
-            {
-                cloudRender.FloorMarks.Add(Mark(mark.gUID, mark.MarkType, mark.X, mark.Y, mark.Length, mark.Width, mark.Height));
-            }
+            cloudRender.FloorMarks.Add(Mark(mark.gUID, mark.MarkType, mark.X, mark.Y, mark.Length, mark.Width, mark.Height));
         }
         foreach (string wallGUID in _room.WallGUIDList)
         {
@@ -214,8 +208,8 @@ public partial class CHouse3D : MonoBehaviour
             {
                 continue;
             }
-            RoomPointDto corner = _room.PointList != null && i < _room.PointList.Count ? _room.PointList[i] : null;
-            bool turn = corner != null && Dist(wall.EndX, wall.EndY, corner) < Dist(wall.BeginX, wall.BeginY, corner);
+            RoomPointDto corner = _room.PointList[i];
+            bool turn = Dist(wall.EndX, wall.EndY, corner) < Dist(wall.BeginX, wall.BeginY, corner);
             double length = Vector2.Distance(new Vector2((float)wall.BeginX, (float)wall.BeginY), new Vector2((float)wall.EndX, (float)wall.EndY));
             CloudRenderWallDto item = new CloudRenderWallDto();
             item.wallGUID = wall.gUID;
@@ -227,7 +221,6 @@ public partial class CHouse3D : MonoBehaviour
             item.Height = ShareMethods.ToScene(wall.Height);
             item.Thickness = ShareMethods.ToScene(wall.Thickness);
             item.TextureID = wall.WallMeshARoomGUID == _room.gUID ? wall.WallMeshATextureID : wall.WallMeshBTextureID;
-            item.arcPointList = new List<CloudRenderPointDto>();
             item.Holes = new List<CloudRenderHoleDto>();
             foreach (RoomWallHoleDto hole in wall.WallHoleList)
             {
@@ -299,14 +292,13 @@ public partial class CHouse3D : MonoBehaviour
         cloudRender.Sun.Intensity = cloudRender.Sun.IsOpen ? 1 : 0;
     }
 
-    /// <summary>"1" 进入云渲染准备（显示吊顶），"0" 退出。</summary>
+    /// <summary>"1" readies the scene for a cloud render (the ceilings show), "0" ends that.</summary>
     public void SetCurCloudRenderStatus(string status)
     {
-        curCloudRenderStatus = status;
         showCeilingObject(status == "1");
     }
 
-    /// <summary>各房间的吊顶（场景中以房间 GUID 命名的物体下的 Ceiling）显示或隐藏。</summary>
+    /// <summary>Shows or hides each room's ceiling (Ceiling below the object named by the room's GUID).</summary>
     public void showCeilingObject(bool isShow)
     {
         foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
@@ -319,7 +311,7 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
 
-    /// <summary>户型优化的墙高："full" 全高，"low" 降到三成，"hide" 隐藏墙面只留门窗。</summary>
+    /// <summary>HomeMode wall height: "full", "low" (three tenths) or "hide" (wall faces hidden).</summary>
     public void HomeModeWallHeight(string height)
     {
         homeModeWallStatus = height == "low" ? 1 : height == "hide" ? 2 : 0;
@@ -343,7 +335,7 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
 
-    /// <summary>拖动被取消（关掉）的 3D 拖动手势重新打开。</summary>
+    /// <summary>Turns the 3D drag gestures back on.</summary>
     public void CancelDragEnabled_True()
     {
         foreach (DragRecognizer drag in GetComponents<DragRecognizer>())
@@ -355,8 +347,9 @@ public partial class CHouse3D : MonoBehaviour
     private GameObject house3D;
 
     /// <summary>
-    /// 渲染请求要从场景读的物体（以 GUID 命名）：墙（ConsolidationMesh 为墙顶面），
-    /// 柱子（四个角的 Furniture01..04，顶点 0 在地面、1 在顶上）。
+    /// Builds the objects, named by GUID, that the render request reads from the scene: walls (their
+    /// ConsolidationMesh is the wall's top) and columns (Furniture01..04 at the corners, vertex 0 on
+    /// the floor and 1 at the top).
     /// </summary>
     public void Create3DHouse()
     {

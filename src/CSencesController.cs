@@ -3,18 +3,19 @@ using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// 场景控制：2D/3D 切换锁，组合（成组）模式，云全景与全景渲染，交给外部应用的消息。
+/// Scene control: the 2D/3D switch lock, the add-group mode, cloud panoramas and panorama renders,
+/// and messages for the outer app.
 /// </summary>
 public class CSencesController : MonoBehaviour
 {
     public static CSencesController Instance;
 
-    /// <summary>打开全景时锁住 2D/3D 切换。</summary>
+    /// <summary>Switching between 2D and 3D is locked while a panorama is open.</summary>
     public bool IsLock2Dand3D;
-    /// <summary>组合模式：选中的产品（GUID）在确定时成为一组。</summary>
+    /// <summary>The add-group mode: the products picked in it (GUIDs) become one group when it is confirmed.</summary>
     public bool isAddGroup;
     public List<string> addGroupProductGUIDs = new List<string>();
-    /// <summary>已建的组：组 GUID → 产品 GUID。</summary>
+    /// <summary>The groups made: group GUID → product GUIDs.</summary>
     public Dictionary<string, List<string>> productGroups = new Dictionary<string, List<string>>();
 
     void Awake()
@@ -22,7 +23,7 @@ public class CSencesController : MonoBehaviour
         Instance = this;
     }
 
-    /// <summary>"0" 进入组合模式（打开 CombinePanel），"1" 退出并清空所选。</summary>
+    /// <summary>"0" enters the add-group mode (opening CombinePanel), "1" leaves it; either drops the picks.</summary>
     public void fnOpenOrCloseAddGroup(string state)
     {
         isAddGroup = state == "0";
@@ -33,7 +34,7 @@ public class CSencesController : MonoBehaviour
         }
     }
 
-    /// <summary>组合模式中点选一个产品。</summary>
+    /// <summary>The outer app's pick of a product in the add-group mode.</summary>
     public void fnSelectGroupProduct(string productGUID)
     {
         if (isAddGroup && !addGroupProductGUIDs.Contains(productGUID))
@@ -42,31 +43,23 @@ public class CSencesController : MonoBehaviour
         }
     }
 
-    /// <summary>所选产品成组（groupGUID 为空时新建一组，否则加入该组），然后退出组合模式。</summary>
+    /// <summary>Makes the picked products a new group, then leaves the add-group mode.</summary>
     public void fnAddGroupOK(string groupGUID)
     {
         if (addGroupProductGUIDs.Count > 0)
         {
-            if (string.IsNullOrEmpty(groupGUID))
-            {
-                groupGUID = System.Guid.NewGuid().ToString();
-            }
-            if (!productGroups.ContainsKey(groupGUID))
-            {
-                productGroups[groupGUID] = new List<string>();
-            }
-            productGroups[groupGUID].AddRange(addGroupProductGUIDs);
+            productGroups[System.Guid.NewGuid().ToString()] = new List<string>(addGroupProductGUIDs);
         }
         fnOpenOrCloseAddGroup("1");
     }
 
-    /// <summary>"1_&lt;url&gt;_&lt;方案&gt;" 打开云全景，"0_&lt;url&gt;_0" 关闭。</summary>
+    /// <summary>"1_&lt;url&gt;_&lt;solution&gt;" opens a cloud panorama, "0_&lt;url&gt;_0" closes it.</summary>
     public void fnCheckCloudPanorama(string info)
     {
         CHouse3D.cHouse3D.checkCloudPanorama(info);
     }
 
-    /// <summary>"1" 全景渲染：打开全景相机并进入云渲染准备；"0" 退出。</summary>
+    /// <summary>"1" readies a panorama render with the panorama camera on; "0" ends that.</summary>
     public void fnSetCurCloudPanorama(string status)
     {
         CHouse3D.cHouse3D.isSetQuanJingCamera = status == "1";
@@ -74,7 +67,7 @@ public class CSencesController : MonoBehaviour
         CHouse3D.cHouse3D.SetCurCloudRenderStatus(status);
     }
 
-    /// <summary>云渲染数据生成完毕，交给外部应用。</summary>
+    /// <summary>Hands the finished cloud-render request to the outer app.</summary>
     public void fnCreateCloudRenderResultEndSendMessage(string json)
     {
         UnityToPC.unityToPC.RenderResultJson = json;
@@ -85,13 +78,13 @@ public class CSencesController : MonoBehaviour
         UnityToPC.unityToPC.Send("AlertCommonToast3DToIOS", JsonMapper.ToJson(new ToastMessage { message = message, type = type }));
     }
 
-    /// <summary>全景图已显示在球上。</summary>
+    /// <summary>Tells the outer app that the panorama shows on the sphere.</summary>
     public void panoImgDisplayEnd()
     {
         UnityToPC.unityToPC.Send("panoImgDisplayEnd", CHouse3D.cHouse3D.curPanoramaURL);
     }
 
-    /// <summary>线条等产品的贴图：方案中该产品所用的贴图，没有则为 0。</summary>
+    /// <summary>The texture the design gives a product (a moulding, say), or 0 when it places none.</summary>
     public int fnGetTextureIDByProductID(string productID)
     {
         RoomProductDto product = ShareMethods.currentProgramData.ProductList.Find(p => p != null && p.ProductID.ToString() == productID);
@@ -99,7 +92,7 @@ public class CSencesController : MonoBehaviour
     }
 }
 
-/// <summary>交给外部应用的提示。</summary>
+/// <summary>A toast for the outer app.</summary>
 public class ToastMessage
 {
     public string message;

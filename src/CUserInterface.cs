@@ -8,7 +8,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// 界面对方案的操作：离开设计、保存、房间修改、截图、报价、云渲染与智能设计。
+/// What the UI does to the open design: leaving it, saving, room changes, captures, the quotation,
+/// cloud rendering and smart design.
 /// </summary>
 public class CUserInterface : MonoBehaviour
 {
@@ -21,7 +22,10 @@ public class CUserInterface : MonoBehaviour
         userInterface = this;
     }
 
-    /// <summary>离开 3D 回到首页：告诉外部应用（带退出标记），删掉临时方案文件，载入个人场景。</summary>
+    /// <summary>
+    /// Leaves the design for the home page: tells the outer app (with the exit flag), deletes the
+    /// temporary design file and loads the personal scene.
+    /// </summary>
     public void fnClickHomepageLeave3D()
     {
         UnityToPC.unityToPC.Send("ClickHomepageLeave3D", PCController.backExitDesign ? "1" : "0");
@@ -30,7 +34,8 @@ public class CUserInterface : MonoBehaviour
     }
 
     /// <summary>
-    /// 保存：方案先写入本地临时文件；isShowSavePanel 为 1 时打开客户保存面板（在那里存到服务器）。
+    /// Saves the design to the temporary file first; isShowSavePanel 1 opens the client save panel,
+    /// which saves it to the server.
     /// </summary>
     public void fnModifySaveDataBase(string json)
     {
@@ -43,15 +48,11 @@ public class CUserInterface : MonoBehaviour
         }
     }
 
-    /// <summary>房间修改（sure_ChangeRoom：名称、风格、功能、高度）或删除（delete_Room）。</summary>
+    /// <summary>Changes a room (sure_ChangeRoom: name, style, function, height) or deletes it (delete_Room).</summary>
     public void fnModify2DWall(string json)
     {
         ChangeType change = JsonMapper.ToObject<ChangeType>(json);
         RoomDto room = ShareMethods.GetRoomDtoDataByGUID(change.paramsAry.gUID);
-        if (room == null)
-        {
-            return;
-        }
         if (change.methodType == "sure_ChangeRoom")
         {
             room.RoomName = change.paramsAry.RoomName;
@@ -65,7 +66,7 @@ public class CUserInterface : MonoBehaviour
         }
     }
 
-    /// <summary>3D 相机拍一张效果图，存到本地，加入方案的图片。</summary>
+    /// <summary>Takes an effect picture with the 3D camera, saves it and adds it to the design's pictures.</summary>
     public void fnProCaptureEffectPicture(string info)
     {
         Camera camera = GlobalObject.camera3D;
@@ -88,7 +89,10 @@ public class CUserInterface : MonoBehaviour
         PCController.pcController.showAlertMessage("效果图已保存到图库", 3f);
     }
 
-    /// <summary>报价：方案中的产品按产品与价格合并，给出数量与价格，交给外部应用。</summary>
+    /// <summary>
+    /// The quotation: the design's products, one row per product and price with count and total,
+    /// handed to the outer app.
+    /// </summary>
     public void fnGetPrintData()
     {
         List<PrintProductData> list = new List<PrintProductData>();
@@ -111,13 +115,13 @@ public class CUserInterface : MonoBehaviour
     }
 
     #region 云渲染
-    /// <summary>"1" 进入云渲染准备，"0" 退出。</summary>
+    /// <summary>"1" gets the scene ready for a cloud render, "0" ends that.</summary>
     public void fnSetCloudRenderStatus(string status)
     {
         CHouse3D.cHouse3D.SetCurCloudRenderStatus(status);
     }
 
-    /// <summary>生成云渲染数据（户型优化为全屋），结果在 UnityToPC.RenderResultJson。</summary>
+    /// <summary>Builds the cloud-render request (the whole home in HomeMode) into UnityToPC.RenderResultJson.</summary>
     public void fnGetCloudRenderJSON()
     {
         if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
@@ -131,19 +135,17 @@ public class CUserInterface : MonoBehaviour
         }
     }
 
-    /// <summary>渲染（AddScreenshotRelationship 的 JSON）加入方案的图片。</summary>
+    /// <summary>Adds a render (AddScreenshotRelationship JSON) of the picked rooms to the design's pictures.</summary>
     public void fnAddCloudRenderToPhotoList(string json)
     {
         SolutionTextureDto picture = JsonMapper.ToObject<SolutionTextureDto>(json);
-        if (string.IsNullOrEmpty(picture.RoomGUID))
-        {
-            picture.RoomGUID = ShareMethods.currentClickRoomGUID;
-        }
+        picture.RoomGUID = ShareMethods.currentClickRoomGUID;
         ShareMethods.currentProgramData.solutionTextures.Add(picture);
     }
 
     /// <summary>
-    /// StartRenderPanel 的开始：生成请求、提交服务器，渲染加入图片并轮询进度。
+    /// StartRenderPanel's start: builds the request and submits it; the render joins the pictures
+    /// and its progress is polled.
     /// </summary>
     public void fnStartCloudRender()
     {
@@ -177,10 +179,11 @@ public class CUserInterface : MonoBehaviour
     #endregion
 
     #region 智能设计
-    /// <summary>智能设计：每帧一个房间，填上所选风格与按房间名称得出的功能。</summary>
+    /// <summary>
+    /// Smart design: one room a frame gets the chosen style and the function its name gives.
+    /// </summary>
     public void fnStartAiRoom(string styleName)
     {
-        fnCancelAiRoom();
         aiRoomCoroutine = StartCoroutine(AiRoom(RoomStyleAndType.Instance.FindRStyleCodeByName(styleName)));
     }
 
@@ -196,24 +199,18 @@ public class CUserInterface : MonoBehaviour
             room.romeTypeCode = RoomStyleAndType.Instance.FindRTypeCodeByName(room.RoomName);
             yield return null;
         }
-        aiRoomCoroutine = null;
         AiRoomCancelPanel.Instance.Close();
         PCController.pcController.showAlertMessage("智能设计完成", 3f);
     }
 
-    /// <summary>停止正在进行的智能设计。</summary>
     public void fnCancelAiRoom()
     {
-        if (aiRoomCoroutine != null)
-        {
-            StopCoroutine(aiRoomCoroutine);
-            aiRoomCoroutine = null;
-        }
+        StopCoroutine(aiRoomCoroutine);
     }
     #endregion
 }
 
-/// <summary>报价单的一行。</summary>
+/// <summary>A row of the quotation.</summary>
 public class PrintProductData
 {
     public int ProductID;

@@ -50,8 +50,6 @@ public class RenderStatusRequestData : CustomerRequestData
 /// <summary>Progress 0..100; ImageURL is set once the render is done.</summary>
 public class RenderStatusData
 {
-    public int RenderTaskID;
-    public int ExportImageType;
     public int Progress;
     public bool IsFinished;
     public string ImageURL;
@@ -81,9 +79,10 @@ public class RenderHousePanoramaReponseData : ResponseData
 #region 云渲染数据（CHouse3D 生成）
 /// <summary>
 /// The cloud-render request for one room, in scene units (metres). Points and wall ends use Y for
-/// the plan's depth; 3D points (products, camera, lights, outlines) use Y for height.
+/// the plan's depth; 3D points (products, camera, lights, outlines) use Y for height. The base
+/// fields are the room's own skirting and top lines.
 /// </summary>
-public class CloudRenderResult
+public class CloudRenderResult : CloudRenderTiJiaoXianAndDingXianDto
 {
     public int ID;
     public string GUID;
@@ -105,12 +104,6 @@ public class CloudRenderResult
     public int CeilTextureID;
     public int BoDaXianTextureID;
     public double BoDaXianWidth;
-    public int TiJiaoXianTextureID;
-    public double TiJiaoXianHeight;
-    public List<CloudRenderPointDto> TiJiaoXianPoints;
-    public int DingXianTextureID;
-    public double DingXianHeight;
-    public List<CloudRenderPointDto> DingXianPoints;
     public List<CloudRenderTiJiaoXianAndDingXianDto> zhuZiTiJiaoXianAndDingXians;
     public List<CloudRenderWallBorderDto> wallBorders;
     public List<CloudRenderResult> holeRelationRoom;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 下载界面上的图片（菜单图标、产品缩略图）并显示在 Image 上。
+/// Downloads the pictures of the UI (menu icons, product thumbnails) onto their Images.
 /// </summary>
 public class DownLoadUIManger : MonoBehaviour
 {
@@ -15,7 +15,10 @@ public class DownLoadUIManger : MonoBehaviour
         Instance = this;
     }
 
-    /// <summary>下载 url 的图片显示到 image；id 为产品 ID（菜单图标为空），有 ID 的缩略图缓存在本地。</summary>
+    /// <summary>
+    /// Shows the picture at url on image. id is the product's ID (empty for a menu icon); a product's
+    /// thumbnail is kept on disk and read from there next time.
+    /// </summary>
     public void DownLoadTexture(string url, Image image, string id)
     {
         StartCoroutine(DownLoad(url, image, id));
@@ -23,7 +26,7 @@ public class DownLoadUIManger : MonoBehaviour
 
     IEnumerator DownLoad(string url, Image image, string id)
     {
-        string path = Path.Combine(ZFTools.GeneralPath, "Thumbnails", id, Path.GetFileName(url.Split('?')[0]));
+        string path = Path.Combine(ZFTools.GeneralPath, "Thumbnails", id, Path.GetFileName(url));
         bool cached = !string.IsNullOrEmpty(id) && File.Exists(path);
         WWW www = new WWW(cached ? "file://" + path : url);
         yield return www;

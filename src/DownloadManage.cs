@@ -4,7 +4,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// 全景图下载：保存到 ShareMethods.ReturnPanoramaChoosePath，记入已下载列表与贴图缓存，然后回调。
+/// Downloads panoramas to ShareMethods.ReturnPanoramaChoosePath, records them in the downloaded list
+/// and the texture cache, then calls back.
 /// </summary>
 public class DownloadManage : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class DownloadManage : MonoBehaviour
     {
         string path = ShareMethods.ReturnPanoramaChoosePath(url, solutionID);
         // 已下载过的从本地读取
-        bool cached = ShareMethods.downloadedURL.Contains(url) && File.Exists(path);
+        bool cached = ShareMethods.downloadedURL.Contains(url);
         WWW www = new WWW(cached ? "file://" + path : url);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))

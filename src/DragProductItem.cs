@@ -1,37 +1,12 @@
-using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
-/// A product slot of the catalogue that can be dragged into the scene. Dropped over no UI, the
-/// product joins the open design (in the clicked room) and guid holds its new GUID.
+/// A product slot of the catalogue: the product's ID, whether it can be shown, and the GUID it got
+/// in the design.
 /// </summary>
-public class DragProductItem : MonoBehaviour, IBeginDragHandler, IEndDragHandler
+public class DragProductItem : MonoBehaviour
 {
     public int ID;
     public bool canShow;
     public string guid;
-
-    public void OnBeginDrag(PointerEventData eventData)
-    {
-        if (!canShow)
-        {
-            AlertGlobalTipPanel.Instance.ShowTipsMessgae("该产品暂不支持展示", 3);
-        }
-    }
-
-    public void OnEndDrag(PointerEventData eventData)
-    {
-        if (!canShow || EventSystem.current.IsPointerOverGameObject())
-        {
-            return;
-        }
-        guid = Guid.NewGuid().ToString();
-        ShareMethods.currentProgramData.ProductList.Add(new RoomProductDto
-        {
-            gUID = guid,
-            ProductID = ID,
-            RoomGUID = ShareMethods.currentClickRoomGUID
-        });
-    }
 }

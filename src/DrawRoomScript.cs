@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 2D 画房间的脚本：应用模式（settings.json 的 AppMode）与共用的平面数学。
+/// The 2D room-drawing script: the app mode (AppMode in settings.json) and the shared plane maths.
 /// </summary>
 public class DrawRoomScript : MonoBehaviour
 {
@@ -18,10 +18,10 @@ public class DrawRoomScript : MonoBehaviour
     }
 }
 
-/// <summary>平面数学。</summary>
+/// <summary>Plane maths.</summary>
 public class ShareMathD
 {
-    /// <summary>多边形顶点是否按顺时针排列（x 向右、y 向上，按有向面积判断）。</summary>
+    /// <summary>Whether the polygon runs clockwise (x right, y up), from its signed area.</summary>
     public bool JudgeClockwise(List<Vector2> points)
     {
         float area = 0;
@@ -34,7 +34,7 @@ public class ShareMathD
         return area < 0;
     }
 
-    /// <summary>从 start 指向 end 的线与 x 轴的夹角，0 到 360 度。</summary>
+    /// <summary>Angle of the line from start to end against the x axis, 0 to 360 degrees.</summary>
     public float anglefromLine(Vector2 start, Vector2 end)
     {
         float angle = (float)(System.Math.Atan2(end.y - start.y, end.x - start.x) * 180 / System.Math.PI);

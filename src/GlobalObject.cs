@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 场景中的全局物体，首次使用时按名称查找（路径的首段是根物体，其下的物体可以是未激活的）。
+/// Global scene objects, found by path on first use (the first part is a root object; the object
+/// below it may be inactive).
 /// </summary>
 public static class GlobalObject
 {
@@ -24,7 +25,7 @@ public static class GlobalObject
         get { if (!_cameraRoam) _cameraRoam = Find("CHouse3D/CameraRoam"); return _cameraRoam; }
     }
 
-    /// <summary>2D 小地图面板（可以没有）。</summary>
+    /// <summary>The 2D map panel; the scene may have none.</summary>
     public static GameObject mapPanelObj2D
     {
         get { if (!_mapPanelObj2D) _mapPanelObj2D = Find("Canvas/MapPanel2D"); return _mapPanelObj2D; }
@@ -35,13 +36,13 @@ public static class GlobalObject
         get { if (!_houseAnchor) _houseAnchor = Find("houseAnchor"); return _houseAnchor; }
     }
 
-    /// <summary>全景相机。</summary>
+    /// <summary>The panorama camera.</summary>
     public static GameObject quanJingXiangJi
     {
         get { if (!_quanJingXiangJi) _quanJingXiangJi = Find("CHouse3D/QuanJingXiangJi"); return _quanJingXiangJi; }
     }
 
-    /// <summary>3D 时 2D 相机渲染到这张贴图。</summary>
+    /// <summary>What the 2D camera renders into while the view is 3D.</summary>
     public static RenderTexture newRenderTexture2D
     {
         get

@@ -15,29 +15,17 @@ public class LeftMenuCtor : MonoBehaviour
     public Sprite spriteNo, spriteYes;
 
     private bool isImageTitle = true;
-    private bool select;
-    private bool level;
 
     /// <summary>Selected state of a level-one button.</summary>
     public bool selectState
     {
-        get { return select; }
-        set
-        {
-            select = value;
-            ShowLook(value);
-        }
+        set { ShowLook(value); }
     }
 
     /// <summary>Selected state of a level-two or level-three button.</summary>
     public bool Level
     {
-        get { return level; }
-        set
-        {
-            level = value;
-            ShowLook(value);
-        }
+        set { ShowLook(value); }
     }
 
     /// <summary>

@@ -5,15 +5,15 @@ using Microsoft.Data.Sqlite;
 using UnityEngine;
 
 /// <summary>
-/// 本地数据库（persistentDataPath/pcdatabase.db，SQLite）：产品、收藏套装及其产品、方案所在地。
+/// The local SQLite database (persistentDataPath/pcdatabase.db): products, favourite sets and their
+/// products, and the places of solutions.
 /// </summary>
 public class PCDatabase : MonoBehaviour
 {
     public static PCDatabase pcDatabase;
 
     const string Schema = @"
-CREATE TABLE IF NOT EXISTS Product (ID INTEGER PRIMARY KEY, Name TEXT, ButtonImageUrl TEXT, CompanyName TEXT,
-    Material TEXT, Style TEXT, Price REAL, IsMiniVersion INTEGER, Json TEXT);
+CREATE TABLE IF NOT EXISTS Product (ID INTEGER PRIMARY KEY, Name TEXT, Json TEXT);
 CREATE TABLE IF NOT EXISTS FavoriteGroup (GUID TEXT PRIMARY KEY, Name TEXT, ImageUrl TEXT);
 CREATE TABLE IF NOT EXISTS FavoriteGroupProduct (GroupGUID TEXT, ProductID INTEGER, Name TEXT,
     X REAL, Y REAL, Z REAL, RotationY REAL);
@@ -61,26 +61,23 @@ CREATE TABLE IF NOT EXISTS Location (Province TEXT, City TEXT, County TEXT, Comm
         }
     }
 
-    /// <summary>保存服务器返回的产品；isReplace 为 false 时已有的产品不覆盖。</summary>
+    /// <summary>Saves the server's products; with isReplace false a product already saved is kept.</summary>
     public void insertProductByServiceResponseDatas(List<ProductData> products, bool isReplace)
     {
         string sql = (isReplace ? "INSERT OR REPLACE" : "INSERT OR IGNORE") +
-            " INTO Product VALUES ($id, $name, $url, $company, $material, $style, $price, $mini, $json)";
+            " INTO Product VALUES ($id, $name, $json)";
         using (SqliteConnection conn = Open())
         using (SqliteTransaction tran = conn.BeginTransaction())
         {
             foreach (ProductData p in products)
             {
-                Execute(conn, tran, sql, new Dictionary<string, object> {
-                    { "$id", p.ID }, { "$name", p.Name }, { "$url", p.ButtonImageUrl }, { "$company", p.CompanyName },
-                    { "$material", p.Material }, { "$style", p.Style }, { "$price", p.Price },
-                    { "$mini", p.IsMiniVersion ? 1 : 0 }, { "$json", JsonMapper.ToJson(p) } });
+                Execute(conn, tran, sql, new Dictionary<string, object> { { "$id", p.ID }, { "$name", p.Name }, { "$json", JsonMapper.ToJson(p) } });
             }
             tran.Commit();
         }
     }
 
-    /// <summary>保存收藏套装及其产品（替换旧的记录）。</summary>
+    /// <summary>Saves a favourite set and its products in place of the old record.</summary>
     public void InsertFavrioutGroup(FavoriteGroupDetailData group)
     {
         using (SqliteConnection conn = Open())
@@ -102,7 +99,7 @@ CREATE TABLE IF NOT EXISTS Location (Province TEXT, City TEXT, County TEXT, Comm
         }
     }
 
-    /// <summary>保存方案所在地（相同的只存一次）。</summary>
+    /// <summary>Saves a solution's place, once for each distinct place.</summary>
     public void InsertLocation(HouseSolutionAreaDto area)
     {
         Execute("INSERT OR IGNORE INTO Location VALUES ($province, $city, $county, $community, $houseType)", new Dictionary<string, object> {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Lists the open design's pictures (captures, renders, panoramas) beside SetCameraScalePanel.
-/// A panorama opens in CloudPanoramaPanel; another picture opens full size.
+/// A panorama opens in CloudPanoramaPanel.
 /// </summary>
 public class PictureLibraryPanel : UIBase
 {
@@ -34,22 +34,21 @@ public class PictureLibraryPanel : UIBase
             bool rendering = string.IsNullOrEmpty(picture.ImageUrl);
             item.transform.Find("Text").GetComponent<Text>().text =
                 rendering ? string.Format("{0} 渲染中 {1}%", kind, picture.CloudRenderProgress) : kind;
-            if (!rendering)
+            if (rendering)
             {
-                DownLoadUIManger.Instance.DownLoadTexture(picture.SmallImageUrl, item.transform.Find("Image").GetComponent<Image>(), string.Empty);
-                item.GetComponent<Button>().onClick.AddListener(() => OpenPicture(picture));
+                continue;
+            }
+            DownLoadUIManger.Instance.DownLoadTexture(picture.SmallImageUrl, item.transform.Find("Image").GetComponent<Image>(), string.Empty);
+            if (picture.Type == 3)
+            {
+                item.GetComponent<Button>().onClick.AddListener(() => OpenPanorama(picture));
             }
         }
     }
 
-    private void OpenPicture(SolutionTextureDto picture)
+    private void OpenPanorama(SolutionTextureDto picture)
     {
         HouseLayoutSolutionDto design = ShareMethods.currentProgramData;
-        if (picture.Type != 3)
-        {
-            UIManger.Instance.OpenPanel<LoadSolutionImagePanel>().ViewFullImage(picture.ImageUrl, picture.RoomGUID, design.gUID, picture.gUID, picture.Type, null);
-            return;
-        }
         CloudPanorama = picture.ImageUrl;
         CSencesController.Instance.fnCheckCloudPanorama(string.Format("1_{0}_{1}", picture.ImageUrl, design.id));
         gameObject.SetActive(false);

@@ -100,12 +100,8 @@ public class ProductData
     public string Material;
     public string Style;
     public double Price;
-    public int PriceID;
     public bool IsMiniVersion;
     public bool CanShow;
-    public bool IsCustomerFavorite;
-    public List<int> ClientMenuIDs;
-    public List<ExtraValue> ExtraValues;
 }
 
 public class ProductPageData

@@ -10,7 +10,7 @@ public class RightBottomBase : MonoBehaviour
     public Button saveBtn;
     public Button quotaionBtn;
 
-    public virtual void Init()
+    public void Init()
     {
         // Called on every show, so the listeners are replaced rather than stacked.
         saveBtn.onClick.RemoveAllListeners();

@@ -3,7 +3,8 @@ using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// 房间功能（类型）与风格及其编码（Resources/RoomStyleAndType），省市区（Resources/Regions），渲染中标记。
+/// Room functions (types) and styles with their codes (Resources/RoomStyleAndType), provinces, cities
+/// and counties (Resources/Regions), and whether a cloud render is running.
 /// </summary>
 public class RoomStyleAndType : MonoBehaviour
 {
@@ -11,9 +12,8 @@ public class RoomStyleAndType : MonoBehaviour
 
     public List<string> CurrentRangeType = new List<string>();
     public List<string> CurrentRangeStyle = new List<string>();
-    /// <summary>省 → 市 → 区县。</summary>
+    /// <summary>Province → city → counties.</summary>
     public Dictionary<string, Dictionary<string, List<string>>> proviceDic;
-    /// <summary>云渲染进行中。</summary>
     public bool IsRender;
 
     RoomCodeData data;
@@ -33,21 +33,21 @@ public class RoomStyleAndType : MonoBehaviour
         proviceDic = JsonMapper.ToObject<Dictionary<string, Dictionary<string, List<string>>>>(Resources.Load<TextAsset>("Regions").text);
     }
 
-    /// <summary>风格编码对应的名称，没有则为空串。</summary>
+    /// <summary>The style's name, or an empty string for an unknown code.</summary>
     public string FindRoomStyleByCode(int code)
     {
         RoomCodeItem item = data.RoomStyles.Find(s => s.Code == code);
         return item != null ? item.Name : string.Empty;
     }
 
-    /// <summary>风格名称对应的编码，没有则为 0。</summary>
+    /// <summary>The style's code, or 0 for an unknown name.</summary>
     public int FindRStyleCodeByName(string name)
     {
         RoomCodeItem item = data.RoomStyles.Find(s => s.Name == name);
         return item != null ? item.Code : 0;
     }
 
-    /// <summary>房间功能名称对应的编码，没有则为 0。</summary>
+    /// <summary>The room function's code, or 0 for an unknown name.</summary>
     public int FindRTypeCodeByName(string name)
     {
         RoomCodeItem item = data.RoomTypes.Find(s => s.Name == name);

@@ -4,23 +4,23 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// 共享方法：当前方案及其房间、墙体的查找，2D/3D 状态与切换，全景缓存，日志。
+/// Shared state and look-ups: the open design and its rooms and walls, the 2D/3D state and switch,
+/// the panorama cache, the logs.
 /// </summary>
 public class ShareMethods : MonoBehaviour
 {
     public static ShareMethods shareMethods;
 
-    /// <summary>当前打开的方案。</summary>
     public static HouseLayoutSolutionDto currentProgramData;
     public static bool is3D;
-    /// <summary>3D 中点选的房间 GUID（可含多个）；为空时所有房间都参与渲染。</summary>
+    /// <summary>GUIDs of the rooms picked in 3D (one or more); empty means every room is rendered.</summary>
     public static string currentClickRoomGUID = string.Empty;
-    /// <summary>方案的毫米除以 exceptNum 为渲染高度单位（分米），再除以 10 为场景单位（米）。</summary>
+    /// <summary>Design millimetres divided by exceptNum give render heights (dm); divided again by 10, scene units (m).</summary>
     public static float exceptNum = 100f;
-    /// <summary>已下载（缓存到本地）的全景 URL。</summary>
+    /// <summary>Panorama URLs downloaded and kept on disk.</summary>
     public static List<string> downloadedURL = new List<string>();
 
-    /// <summary>已下载的全景贴图，按 URL。</summary>
+    /// <summary>Downloaded panorama textures by URL.</summary>
     public Dictionary<string, Texture2D> textureAssetDic = new Dictionary<string, Texture2D>();
 
     void Awake()
@@ -30,7 +30,6 @@ public class ShareMethods : MonoBehaviour
 
     void Start()
     {
-        // VIP 状态以服务器的回答为准
         PCController.pcController.personGetVipStatus(ZFTools.GetCustomerID(), (state, data) =>
         {
             if (state && data.IsOperationSuccess)
@@ -43,29 +42,21 @@ public class ShareMethods : MonoBehaviour
     #region 方案数据查找
     public static RoomDto GetRoomDtoDataByGUID(string guid)
     {
-        if (currentProgramData == null || currentProgramData.RoomList == null)
-        {
-            return null;
-        }
         return currentProgramData.RoomList.Find(r => r != null && r.gUID == guid);
     }
 
     public static RoomWallDto GetWallDataByGUID(string guid)
     {
-        if (currentProgramData == null || currentProgramData.WallList == null)
-        {
-            return null;
-        }
         return currentProgramData.WallList.Find(w => w != null && w.gUID == guid);
     }
 
-    /// <summary>场景中以墙 GUID 命名的墙体。</summary>
+    /// <summary>The wall object in the scene, named by the wall's GUID.</summary>
     public static GameObject getWallObjectByGUID(string guid)
     {
         return GameObject.Find(guid);
     }
 
-    /// <summary>parent 之下（任意层级）名为 subName 的物体。</summary>
+    /// <summary>The object named subName anywhere below parent.</summary>
     public static GameObject GetSubGameObjectBySubName(GameObject parent, string subName)
     {
         if (parent == null)
@@ -87,10 +78,10 @@ public class ShareMethods : MonoBehaviour
         return null;
     }
 
-    /// <summary>墙面（wallmesh_a / wallmesh_b）所在的房间。</summary>
+    /// <summary>The room a wall face (wallmesh_a or wallmesh_b) looks into; null without the face.</summary>
     public static RoomDto GetWallMeshInRoom(RoomWallDto wall, GameObject wallMesh)
     {
-        if (wall == null || wallMesh == null)
+        if (wallMesh == null)
         {
             return null;
         }
@@ -107,14 +98,14 @@ public class ShareMethods : MonoBehaviour
         return null;
     }
 
-    /// <summary>墙体 A 面与 B 面所在的房间（没有则为 null）。</summary>
+    /// <summary>The rooms that the wall's A and B faces look into (null for none).</summary>
     public static void Get2DWallMeshInRoom(RoomWallDto wall, out RoomDto roomA, out RoomDto roomB)
     {
-        roomA = string.IsNullOrEmpty(wall.WallMeshARoomGUID) ? null : GetRoomDtoDataByGUID(wall.WallMeshARoomGUID);
-        roomB = string.IsNullOrEmpty(wall.WallMeshBRoomGUID) ? null : GetRoomDtoDataByGUID(wall.WallMeshBRoomGUID);
+        roomA = GetRoomDtoDataByGUID(wall.WallMeshARoomGUID);
+        roomB = GetRoomDtoDataByGUID(wall.WallMeshBRoomGUID);
     }
 
-    /// <summary>房间高度（渲染单位）；没有房间时取方案中最高的房间。</summary>
+    /// <summary>Room height in render units; with no room, the design's tallest room.</summary>
     public static float returnRoomHeight(RoomDto room)
     {
         if (room == null)
@@ -132,7 +123,7 @@ public class ShareMethods : MonoBehaviour
         return (float)(room.RoomHeight / exceptNum);
     }
 
-    /// <summary>方案的毫米换算为场景单位。</summary>
+    /// <summary>Design millimetres in scene units.</summary>
     public static float ToScene(double mm)
     {
         return (float)(mm / exceptNum / 10f);
@@ -140,16 +131,15 @@ public class ShareMethods : MonoBehaviour
 
     public List<TextureChangeColorDto> GetCurTextureChangeColorsData()
     {
-        return currentProgramData.textureChangeColors ?? new List<TextureChangeColorDto>();
+        return currentProgramData.textureChangeColors;
     }
     #endregion
 
     #region 全景
-    /// <summary>全景图在本地的缓存路径：persistentDataPath/Panorama/&lt;solutionID&gt;/&lt;文件名&gt;。</summary>
+    /// <summary>Where a panorama is kept on disk: persistentDataPath/Panorama/&lt;solutionID&gt;/&lt;file name&gt;.</summary>
     public static string ReturnPanoramaChoosePath(string url, string solutionID)
     {
-        string fileName = Path.GetFileName(url.Split('?')[0]);
-        return Path.Combine(Application.persistentDataPath, "Panorama", solutionID, fileName);
+        return Path.Combine(Application.persistentDataPath, "Panorama", solutionID, Path.GetFileName(url));
     }
     #endregion
 
@@ -169,7 +159,7 @@ public class ShareMethods : MonoBehaviour
         GlobalObject.camera3D.GetComponent<TBOrbit>().enabled = value;
     }
 
-    /// <summary>3D 目标点移到房间（null 时整套户型）的中心。</summary>
+    /// <summary>Moves the 3D target to the centre of the room, or of the whole house when room is null.</summary>
     public static void Goto3DSetHouseCenterPoint(RoomDto room)
     {
         if (currentProgramData == null)
@@ -179,7 +169,7 @@ public class ShareMethods : MonoBehaviour
         double minX = double.MaxValue, minY = double.MaxValue, maxX = double.MinValue, maxY = double.MinValue;
         foreach (RoomDto r in currentProgramData.RoomList)
         {
-            if (r == null || r.DeleteStatus == (int)EBoolean.True || (room != null && r != room) || r.PointList == null)
+            if (r == null || r.DeleteStatus == (int)EBoolean.True || (room != null && r != room))
             {
                 continue;
             }
@@ -201,14 +191,14 @@ public class ShareMethods : MonoBehaviour
     #endregion
 
     #region 日志
-    /// <summary>诊断日志：逐条追加到 persistentDataPath/DiagnosisLog.txt。</summary>
+    /// <summary>Diagnosis log: each message is appended to persistentDataPath/DiagnosisLog.txt.</summary>
     public void AddDiagnosisLogStrMessage(string message)
     {
         File.AppendAllText(Path.Combine(Application.persistentDataPath, "DiagnosisLog.txt"),
             ZFTools.GetNowTime() + " " + message + Environment.NewLine);
     }
 
-    /// <summary>错误日志：输出并追加到 persistentDataPath/Log.txt。</summary>
+    /// <summary>Error log: printed and appended to persistentDataPath/Log.txt.</summary>
     public void AddLogStrMessage(string message)
     {
         Debug.Log(message);

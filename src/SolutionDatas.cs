@@ -12,8 +12,6 @@ public class HouseLayoutSolutionDto
     public string gUID;
     public string name;
     public int ProviderVersion;
-    /// <summary>Floor area in square metres.</summary>
-    public double area;
     public HouseSolutionAreaDto houseSolutionArea;
     public List<RoomDto> RoomList;
     public List<RoomWallDto> WallList;
@@ -227,9 +225,6 @@ public class SolutionProductData
 public class SolutionSummaryItem
 {
     public string SolutionGUID;
-    public string Name;
-    public double Area;
-    public string DesignerName;
 }
 
 public class GetHouseLayoutSolutionDetailReponseData
@@ -296,7 +291,6 @@ public class CreateCustomerRequestData : CustomerRequestData
 
 public class CreateCustomResponseData : ResponseData
 {
-    public ClientsResponseData Result;
 }
 
 public class SaveHouseLayoutSolutionRequestData : CustomerRequestData

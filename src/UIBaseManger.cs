@@ -35,7 +35,7 @@ public class UIBaseManger : MonoBehaviour
     public static T GetWindow<T>() where T : UIBase
     {
         UIBase window;
-        if (!Instance.windows.TryGetValue(typeof(T), out window) || window == null)
+        if (!Instance.windows.TryGetValue(typeof(T), out window))
         {
             GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), Instance.transform);
             go.name = typeof(T).Name;
@@ -50,21 +50,21 @@ public class UIBaseManger : MonoBehaviour
     /// <summary>Closes the open popups.</summary>
     public static void ClosePopPanel()
     {
-        foreach (UIBase window in Instance.windows.Values.ToList())
-        {
-            if (window != null && window.IsPopup && window.gameObject.activeSelf)
-            {
-                window.Close();
-            }
-        }
+        CloseWindows(true);
     }
 
     /// <summary>Closes every open window, the main UI included.</summary>
     public static void CloseOpenPane()
     {
+        CloseWindows(false);
+    }
+
+    static void CloseWindows(bool popupsOnly)
+    {
+        // A window's Close may load another window, so the loop runs over a copy.
         foreach (UIBase window in Instance.windows.Values.ToList())
         {
-            if (window != null && window.gameObject.activeSelf)
+            if ((window.IsPopup || !popupsOnly) && window.gameObject.activeSelf)
             {
                 window.Close();
             }

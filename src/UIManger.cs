@@ -20,7 +20,7 @@ public class UIManger : MonoBehaviour
     public T OpenPanel<T>() where T : UIView
     {
         UIView view;
-        if (!views.TryGetValue(typeof(T), out view) || view == null)
+        if (!views.TryGetValue(typeof(T), out view))
         {
             GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), transform);
             go.name = typeof(T).Name;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 按 URL 下载并缓存贴图；同一 URL 只下载一次，直到 clearTextureByURL。
+/// Downloads textures by URL and keeps them; a URL is downloaded once until clearTextureByURL drops it.
 /// </summary>
 public class UnityDownloadTexture : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class UnityDownloadTexture : MonoBehaviour
         unityDownloadTexture = this;
     }
 
-    /// <summary>callback(url, isError, texture, obj)。</summary>
+    /// <summary>callback(url, isError, texture, obj).</summary>
     public void DownloadTextureByURL(string url, GameObject obj, Action<string, bool, Texture2D, GameObject> callback)
     {
         Texture2D tex;

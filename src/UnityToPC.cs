@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 交给外层应用的消息：每种消息保留最后一条，并写入日志。
+/// Messages handed to the outer app: the last one of each kind is kept and logged.
 /// </summary>
 public class UnityToPC : MonoBehaviour
 {
@@ -21,14 +21,14 @@ public class UnityToPC : MonoBehaviour
         Debug.Log("UnityToPC " + kind + ": " + message);
     }
 
-    /// <summary>该种消息的最后一条，没有则为 null。</summary>
+    /// <summary>The last message of the kind, or null.</summary>
     public string Last(string kind)
     {
         string message;
         return lastMessages.TryGetValue(kind, out message) ? message : null;
     }
 
-    /// <summary>云渲染请求的 JSON。</summary>
+    /// <summary>The cloud-render request JSON.</summary>
     public string RenderResultJson
     {
         get { return Last("RenderResultJson"); }

@@ -5,16 +5,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 通用工具：客户、本地文件、加载框与提示、VIP 状态、输入检查。
+/// Shared helpers: the customer, local files, the loading panel and tips, the VIP state, input checks.
 /// </summary>
 public static class ZFTools
 {
     const string CurSelectClientKey = "CurSelectClientData";
 
-    /// <summary>VIP 状态：取自服务器的回答（ShareMethods 启动时询问）。</summary>
+    /// <summary>VIP state, as the server answers it when ShareMethods starts.</summary>
     public static bool IsVip { get; set; }
 
-    /// <summary>本地文件根目录（Logos 等都在这里）。</summary>
+    /// <summary>Root of the local files (Logos and the like).</summary>
     public static string GeneralPath
     {
         get { return Application.persistentDataPath; }
@@ -25,7 +25,7 @@ public static class ZFTools
         return PCController.Settings.CustomerID;
     }
 
-    /// <summary>缓存菜单树，LeftMenuManger.ReadMenuToLocal 从 PCController.clientMenuPath 读回。</summary>
+    /// <summary>Caches the menu tree at PCController.clientMenuPath, where LeftMenuManger reads it back.</summary>
     public static void SaveLeftMenuTxt(string json)
     {
         File.WriteAllText(PCController.clientMenuPath, json, Encoding.UTF8);
@@ -46,7 +46,7 @@ public static class ZFTools
         return File.Exists(path);
     }
 
-    /// <summary>读取本地图片为 Sprite。</summary>
+    /// <summary>A local image file as a Sprite, or null when there is no such file.</summary>
     public static Sprite DisplaySprite(string path)
     {
         if (!File.Exists(path))
@@ -59,7 +59,7 @@ public static class ZFTools
         return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
     }
 
-    /// <summary>Resources/Art/&lt;folder&gt;/&lt;name&gt; 的图片。</summary>
+    /// <summary>The image at Resources/Art/&lt;folder&gt;/&lt;name&gt;.</summary>
     public static Sprite LoadSprite(string name, string folder)
     {
         return Resources.Load<Sprite>("Art/" + folder + "/" + name);
@@ -96,7 +96,7 @@ public static class ZFTools
         return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
     }
 
-    /// <summary>输入须是 min 到 max 之间的数字，否则提示并返回 false。</summary>
+    /// <summary>The input must be a number from min to max; otherwise a tip shows and it returns false.</summary>
     public static bool JudgeInput(InputField input, float min, float max)
     {
         float value;
@@ -108,7 +108,7 @@ public static class ZFTools
         return true;
     }
 
-    /// <summary>收藏或取消收藏方案（服务器保存），callback 报告是否成功。</summary>
+    /// <summary>Favourites or unfavourites a solution on the server; callback gets whether it worked.</summary>
     public static void RoomSolutionState(bool isFavorite, string solutionGUID, Action<bool> callback)
     {
         PCController.pcController.personSetSolutionFavorite(solutionGUID, isFavorite, (state, data) =>

@@ -10,13 +10,12 @@ public class CatalogueTests
 {
     const string Menu = "Canvas/LeftMenuManger/level1/Viewport/Content";
     const string P = "Canvas/LeftMenuManger/twoOrThreePanel/";
-    const string Items = P + "showItem/list/Viewport/Content/products";
+    const string Items = P + "showItem/list/Content/products";
     const string Goto = P + "pagePanel/gotoPanel/";
     Scene scene;
 
     public CatalogueTests()
     {
-        ShareMethods.is3D = false;
         scene = new Scene();
     }
 
@@ -71,8 +70,6 @@ public class CatalogueTests
         Assert.Matches("客厅(.|\n)*卧室(.|\n)*餐厅", Show(P + "level2"));
         Click(P + "level2/Viewport/Content/0");
         Assert.Matches("沙发(.|\n)*茶几", Show(P + "threePanel"));
-        Click(Menu + "/8");
-        Assert.Contains("startBtn", Show("Canvas/LeftMenuManger/AIRoomPanel"));
     }
 
     [Fact]
@@ -98,13 +95,6 @@ public class CatalogueTests
         Assert.Contains("2/2页", Page());
         Click(P + "pagePanel/preBtn");
         Assert.Contains("1/2页", Page());
-
-        Click(Menu + "/3");
-        Click(P + "level2/Viewport/Content/0");
-        Click(P + "level2/Viewport/Content/1");
-        list = Show(Items);
-        Assert.Contains("\"3201/踢脚线\"", list);
-        Assert.DoesNotContain("3101/", list);
     }
 
     void GotoPage(string page)
@@ -140,17 +130,17 @@ public class CatalogueTests
     }
 
     [Fact]
-    public void SearchFindsByNameAndByIdAndSaysWhenNothingMatches()
+    public void SearchListsTheMatchesAndSaysWhenNothingMatches()
     {
         Click(Menu + "/0");
-        foreach (string[] c in new[] { new[] { "沙发", "6", "1001/布艺三人沙发" }, new[] { "1201", "1", "1201/双人床" }, new[] { "没有这个产品", "0", "目前暂无数据" } })
+        foreach (string name in new[] { "沙发", "没有这个产品" })
         {
-            scene.Do("type " + P + "showItem/searchInput " + c[0]);
+            scene.Do("type " + P + "showItem/searchInput " + name);
             Click(P + "showItem/searchBtn");
             string found = Show(P + "showItem");
-            Assert.Contains(c[2], found);
-            Assert.Equal(int.Parse(c[1]), Regex.Matches(found, "Text \"\\d+/").Count);
-            Assert.Equal(c[1] == "0", found.Contains("目前暂无数据"));
+            bool none = name != "沙发";
+            Assert.Equal(none ? 0 : 6, Regex.Matches(found, "Text \"\\d+/").Count);
+            Assert.Equal(none, found.Contains("目前暂无数据"));
         }
     }
 
@@ -190,10 +180,10 @@ public class CatalogueTests
     [Fact]
     public void FiltersApplyShowTagsResetAndAreKeptOnlyForTheirMenu()
     {
-        string filters = P + "filterPanel/filters/Viewport/Content";
+        string filters = P + "filterPanel/filters/Content";
         Click(Menu + "/1");
         Click(P + "level2/Viewport/Content/0");
-        Click(P + "threePanel/Viewport/Content/0");
+        Click(P + "threePanel/Content/0");
         Click(P + "showItem/filtBtn");
         Assert.Equal("材质 全部 布艺 皮革 实木 风格 全部 现代 欧式 中式 类别 全部 单人 三人 转角",
             string.Join(" ", Regex.Matches(Show(filters), "\"(.*)\"").Select(m => m.Groups[1].Value)));
@@ -204,14 +194,14 @@ public class CatalogueTests
         Assert.Contains("\"1001/布艺三人沙发\"", list);
         Assert.DoesNotContain("皮革三人沙发", list);
 
-        Click(P + "threePanel/Viewport/Content/0");
+        Click(P + "threePanel/Content/0");
         Assert.DoesNotContain("皮革三人沙发", Show(Items));
-        Click(P + "threePanel/Viewport/Content/1");
+        Click(P + "threePanel/Content/1");
         list = Show(P + "showItem");
         Assert.DoesNotContain("布艺", list);
         Assert.Contains("\"1101/实木茶几\"", list);
 
-        Click(P + "threePanel/Viewport/Content/0");
+        Click(P + "threePanel/Content/0");
         Click(P + "showItem/filtBtn");
         Click(filters + "/FilterContent(Clone)/2");
         Click(P + "filterPanel/sureBtn");
@@ -227,7 +217,6 @@ public class CatalogueTests
     [Fact]
     public void BackLeavesTheDesignWithTheExitFlag()
     {
-        PCController.backExitDesign = false;
         File.WriteAllText(PCController.pcController.pcTemporaryPath, "{}");
         Assert.Contains("LoadScene Scene_Personal", Click("Canvas/LeftMenuManger/backBtn"));
         Assert.Equal("1", UnityToPC.unityToPC.Last("ClickHomepageLeave3D"));

@@ -27,14 +27,6 @@ public class DesignClientTests
         return client;
     }
 
-    // The shipped design opened as a new copy (save-as): saving leaves the shipped one as it is.
-    static Scene SceneWithDesign()
-    {
-        Scene scene = new Scene();
-        PCController.pcController.OpenExistingDesign(Detail(501), 501, 1);
-        return scene;
-    }
-
     static ViewSolutionsDetailsPanel OpenDetails(GetHouseLayoutSolutionDetailReponseData detail)
     {
         var panel = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
@@ -47,19 +39,20 @@ public class DesignClientTests
     [Fact]
     public void TopBarSaveNeedsATitleThenKeepsDesignClientAndMainPicture()
     {
-        Scene scene = SceneWithDesign();
+        // The design opened as a new copy, so saving leaves the shipped one as it is.
+        Scene scene = new Scene().OpenDesign(1);
         scene.Do("click Canvas/TopOpratePanel/saveBtn");
         Assert.Contains("effectInput [input \"阳光花园两居室\"]", scene.Do("show " + Form));
-        scene.Do("type " + Form + "/titleInputRow/titleInput ");
+        scene.Do("type " + Form + "/titleInput ");
         scene.Do("click " + Form + "/saveBtn");
         Assert.Contains("请输入客户称谓", scene.Do("show Canvas/AlertGlobalTipPanel"));
         Assert.Equal(0, ShareMethods.currentProgramData.id);
 
         string name = "客户" + Guid.NewGuid().ToString("N")[..6];
-        scene.Do("type " + Form + "/titleInputRow/titleInput " + name);
-        scene.Do("type " + Form + "/effectInputRow/effectInput 新效果图");
-        scene.Do("click " + Form + "/scrollView/Viewport/Content/1");
-        Assert.Contains("主图", scene.Do("show " + Form + "/scrollView/Viewport/Content/1"));
+        scene.Do("type " + Form + "/titleInput " + name);
+        scene.Do("type " + Form + "/effectInput 新效果图");
+        scene.Do("click " + Form + "/scrollView/Content/1");
+        Assert.Contains("主图", scene.Do("show " + Form + "/scrollView/Content/1"));
         scene.Do("click " + Form + "/saveBtn");
         Assert.Contains("保存成功", scene.Do("show Canvas/AlertGlobalTipPanel"));
         Assert.DoesNotContain("SaveClientSolutionPanel", scene.Do("show Canvas"));
@@ -74,51 +67,43 @@ public class DesignClientTests
     [Fact]
     public void MenuSaveExpandsKeepsRegionPicksAndCancelLeavesOnlyWithTheDesign()
     {
-        Scene scene = SceneWithDesign();
+        Scene scene = new Scene().OpenDesign();
         ShareMethods.is3D = true;
-        try
-        {
-            scene.Do("click Canvas/RightBottomPanel/menuBtn");
-            scene.Do("click Canvas/RightBottomPanel/menu3dPanel/saveBtn");
-            RectTransform list = GameObject.Find(Form + "/scrollView").GetComponent<RectTransform>();
-            Vector2 size = list.sizeDelta;
-            scene.Do("click " + Form + "/expandBtn");
-            string area = scene.Do("show " + Area);
-            Assert.Matches("二居(.|\n)*阳光花园(.|\n)*广东省(.|\n)*深圳市(.|\n)*南山区", area);
-            Assert.Equal(815, list.sizeDelta.y);
+        scene.Do("click Canvas/RightBottomPanel/menuBtn");
+        scene.Do("click Canvas/RightBottomPanel/menu3dPanel/saveBtn");
+        RectTransform list = GameObject.Find(Form + "/scrollView").GetComponent<RectTransform>();
+        Vector2 size = list.sizeDelta;
+        scene.Do("click " + Form + "/expandBtn");
+        string area = scene.Do("show " + Area);
+        Assert.Matches("二居(.|\n)*阳光花园(.|\n)*广东省(.|\n)*深圳市(.|\n)*南山区", area);
+        Assert.Equal(815, list.sizeDelta.y);
 
-            scene.Do("pick " + Area + "/provinceRow/province 2");
-            scene.Do("pick " + Area + "/cityRow/city 1");
-            Assert.Matches("浙江省(.|\n)*宁波市(.|\n)*海曙区", scene.Do("show " + Area));
+        scene.Do("pick " + Area + "/province 2");
+        scene.Do("pick " + Area + "/city 1");
+        Assert.Matches("浙江省(.|\n)*宁波市(.|\n)*海曙区", scene.Do("show " + Area));
 
-            scene.Do("click " + Form + "/expandBtn");
-            Assert.Contains("更多 +", scene.Do("show " + Form));
-            Assert.DoesNotContain("hidePanel", scene.Do("show " + Form));
-            Assert.Equal(size, list.sizeDelta);
+        scene.Do("click " + Form + "/expandBtn");
+        Assert.Contains("更多 +", scene.Do("show " + Form));
+        Assert.DoesNotContain("hidePanel", scene.Do("show " + Form));
+        Assert.Equal(size, list.sizeDelta);
 
-            // Saving from the menu: cancel only closes.
-            PCController.isDesignBtnClick = true;
-            Assert.DoesNotContain("LoadScene", scene.Do("click " + Form + "/cancleBtn"));
-            Assert.DoesNotContain("SaveClientSolutionPanel", scene.Do("show Canvas"));
+        // Saving from the menu: cancel only closes.
+        PCController.isDesignBtnClick = true;
+        Assert.DoesNotContain("LoadScene", scene.Do("click " + Form + "/cancleBtn"));
+        Assert.DoesNotContain("SaveClientSolutionPanel", scene.Do("show Canvas"));
 
-            // Saving on leaving the design: cancel leaves.
-            scene.Do("click Canvas/RightBottomPanel/menuBtn");
-            scene.Do("click Canvas/RightBottomPanel/menu3dPanel/saveBtn");
-            PCController.saveStatus = 0;
-            Assert.Contains("LoadScene Scene_Personal", scene.Do("click " + Form + "/cancleBtn"));
-            Assert.False(PCController.isDesignBtnClick);
-        }
-        finally
-        {
-            ShareMethods.is3D = false;
-            PCController.isDesignBtnClick = false;
-        }
+        // Saving on leaving the design: cancel leaves.
+        scene.Do("click Canvas/RightBottomPanel/menuBtn");
+        scene.Do("click Canvas/RightBottomPanel/menu3dPanel/saveBtn");
+        PCController.saveStatus = 0;
+        Assert.Contains("LoadScene Scene_Personal", scene.Do("click " + Form + "/cancleBtn"));
+        Assert.False(PCController.isDesignBtnClick);
     }
 
     [Fact]
     public void PickedClientFillsFormAndANewClientNeedsANameThenJoinsTheList()
     {
-        Scene scene = SceneWithDesign();
+        Scene scene = new Scene().OpenDesign();
         scene.Do("click Canvas/TopOpratePanel/saveBtn");
         scene.Do("click " + Form + "/oldClientsBtn");
         Assert.Contains("李女士 13900000002", scene.Do("show " + Clients));
@@ -132,9 +117,9 @@ public class DesignClientTests
         Assert.Contains("客户称谓不能为空", scene.Do("show Canvas/AlertGlobalTipPanel"));
 
         string name = "新客户" + Guid.NewGuid().ToString("N")[..6];
-        scene.Do("type " + Create + "/NameInputRow/NameInput " + name);
-        scene.Do("type " + Create + "/PhoneInputRow/PhoneInput 13600000004");
-        scene.Do("pick " + Create + "/CustomerTypeListRow/CustomerTypeList 1");
+        scene.Do("type " + Create + "/NameInput " + name);
+        scene.Do("type " + Create + "/PhoneInput 13600000004");
+        scene.Do("pick " + Create + "/CustomerTypeList 1");
         scene.Do("click " + Create + "/ConfirmBtn");
         Assert.Contains("创建成功", scene.Do("show Canvas/AlertGlobalTipPanel"));
         Assert.DoesNotContain("CreateDesignCustomerPanel", scene.Do("show Canvas"));

@@ -8,12 +8,6 @@ public class PanoramaTests
         return PCController.Settings.ServerUrl + "/images/" + name;
     }
 
-    static void OpenDesign()
-    {
-        PCController.pcController.personGetSolutionDetail(501, (ok, d) => PCController.pcController.OpenExistingDesign(d.Result, 501, 0));
-        HeadlessPlayer.RunUntilIdle();
-    }
-
     [Fact]
     public void OpenIn2DSwitchesTo3DAndCloseReturnsTo2DAndDropsTheCache()
     {
@@ -64,8 +58,7 @@ public class PanoramaTests
     [Fact]
     public void LibraryOpensThePanoramaAndItsCloseBringsTheLibraryBack()
     {
-        Scene scene = new Scene();
-        OpenDesign();
+        Scene scene = new Scene().OpenDesign();
         ShareMethods.is3D = true;
         scene.Do("click Canvas/RightBottomPanel/menuBtn");
         scene.Do("click Canvas/RightBottomPanel/menu3dPanel/libraryBtn");

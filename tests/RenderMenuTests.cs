@@ -3,16 +3,14 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-public class RenderMenuTests : IDisposable
+public class RenderMenuTests
 {
     const string Living = "3f6b2a10-7c1d-4e55-9a61-0b1c2d3e4f01", Bedroom = "3f6b2a10-7c1d-4e55-9a61-0b1c2d3e4f02";
     const string Menu = "Canvas/RightBottomPanel/";
 
     static Scene Open3D()
     {
-        Scene scene = new Scene();
-        PCController.pcController.personGetSolutionDetail(501, (ok, d) => PCController.pcController.OpenExistingDesign(d.Result, 501, 0));
-        HeadlessPlayer.RunUntilIdle();
+        Scene scene = new Scene().OpenDesign();
         ShareMethods.is3D = true;
         scene.Do("click " + Menu + "menuBtn");
         return scene;
@@ -27,13 +25,6 @@ public class RenderMenuTests : IDisposable
     {
         var pictures = ShareMethods.currentProgramData.solutionTextures;
         return pictures[pictures.Count - 1];
-    }
-
-    public void Dispose()
-    {
-        ShareMethods.is3D = false;
-        ShareMethods.currentClickRoomGUID = string.Empty;
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
     }
 
     [Fact]

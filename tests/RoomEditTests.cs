@@ -9,14 +9,6 @@ public class RoomEditTests
 {
     const string Panel = "Canvas/RoomChickMessage2DPanel/";
 
-    static Scene OpenDesign()
-    {
-        Scene scene = new Scene();
-        PCController.pcController.personGetSolutionDetail(501, (ok, d) => PCController.pcController.OpenExistingDesign(d.Result, 501, 0));
-        HeadlessPlayer.RunUntilIdle();
-        return scene;
-    }
-
     static List<RoomDto> Rooms => ShareMethods.currentProgramData.RoomList;
 
     static void OpenRoom(RoomDto r)
@@ -26,12 +18,10 @@ public class RoomEditTests
         HeadlessPlayer.RunUntilIdle();
     }
 
-    static Button Btn(string path) => GameObject.Find(path).GetComponent<Button>();
-
     [Fact]
     public void RoomShowsItsValuesAndSureChangesItInTheDesign()
     {
-        Scene scene = OpenDesign();
+        Scene scene = new Scene().OpenDesign();
         RoomDto room = Rooms[0];
         OpenRoom(room);
         string shown = scene.Do("show " + Panel.TrimEnd('/'));
@@ -39,9 +29,9 @@ public class RoomEditTests
         Assert.Contains("styleDrop [dropdown \"" + RoomStyleAndType.Instance.FindRoomStyleByCode(room.roomStyleID) + "\"]", shown);
         Assert.Contains("heigtInput [input \"" + room.RoomHeight.ToString("F0") + "\"]", shown);
 
-        scene.Do("pick " + Panel + "functionDropRow/functionDrop 5");
-        scene.Do("pick " + Panel + "styleDropRow/styleDrop 3");
-        scene.Do("type " + Panel + "heigtInputRow/heigtInput 3000");
+        scene.Do("pick " + Panel + "functionDrop 5");
+        scene.Do("pick " + Panel + "styleDrop 3");
+        scene.Do("type " + Panel + "heigtInput 3000");
         scene.Do("click " + Panel + "sureBtn");
 
         Assert.Equal("书房", room.RoomName);
@@ -54,13 +44,13 @@ public class RoomEditTests
     [Fact]
     public void HeightOutOfRangeOrNotANumberIsRefusedAndDeleteAsksFirst()
     {
-        Scene scene = OpenDesign();
+        Scene scene = new Scene().OpenDesign();
         RoomDto room = Rooms[1];
         double height = room.RoomHeight;
         OpenRoom(room);
         foreach (string bad in new[] { "5", "abc" })
         {
-            scene.Do("type " + Panel + "heigtInputRow/heigtInput " + bad);
+            scene.Do("type " + Panel + "heigtInput " + bad);
             scene.Do("click " + Panel + "sureBtn");
             Assert.Contains("请输入10到100000000之间的数字", scene.Do("show Canvas/AlertGlobalTipPanel"));
             Assert.Equal(height, room.RoomHeight);
@@ -112,7 +102,7 @@ public class RoomEditTests
     [Fact]
     public void SmartDesignStylesEveryRoomAndTheCancelButtonGoesWhenDone()
     {
-        Scene scene = OpenDesign();
+        Scene scene = new Scene().OpenDesign();
         Rooms[1].RoomName = "书房";
         scene.Do("click Canvas/LeftMenuManger/level1/Viewport/Content/8");
         Assert.Contains("styleDrop [dropdown \"现代简约\"]", scene.Do("show Canvas/LeftMenuManger/AIRoomPanel"));
@@ -128,11 +118,11 @@ public class RoomEditTests
     [Fact]
     public void CancelStopsTheGenerationBetweenRoomsAndASecondCancelPanelDestroysItself()
     {
-        Scene scene = OpenDesign();
+        Scene scene = new Scene().OpenDesign();
         scene.Do("click Canvas/LeftMenuManger/level1/Viewport/Content/8");
         scene.Do("pick Canvas/LeftMenuManger/AIRoomPanel/styleDrop 4");
         // No frames run between start and cancel: the first room is done, the second not yet.
-        Btn("Canvas/LeftMenuManger/AIRoomPanel/startBtn").onClick.Invoke();
+        GameObject.Find("Canvas/LeftMenuManger/AIRoomPanel/startBtn").GetComponent<Button>().onClick.Invoke();
         Assert.Equal(5, Rooms[0].roomStyleID);
         Button cancel = AiRoomCancelPanel.Instance.cancelBtn;
         Assert.True(cancel.gameObject.activeInHierarchy);

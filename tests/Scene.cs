@@ -32,10 +32,18 @@ public class Scene
         ShareMethods.currentClickRoomGUID = string.Empty;
         PCController.saveStatus = 0;
         PCController.isDesignBtnClick = false;
-        PCController.isNewBuildBtnClick = false;
+        PCController.backExitDesign = false;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Program.BuildScene();
         HeadlessPlayer.RunUntilIdle();
+    }
+
+    /// <summary>Opens the shipped design 501 as the outer app does (stateID 1: as a new copy).</summary>
+    public Scene OpenDesign(int stateID = 0)
+    {
+        PCController.pcController.personGetSolutionDetail(501, (ok, d) => PCController.pcController.OpenExistingDesign(d.Result, 501, stateID));
+        HeadlessPlayer.RunUntilIdle();
+        return this;
     }
 
     public string Do(string line)

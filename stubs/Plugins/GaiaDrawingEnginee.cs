@@ -18,32 +18,30 @@ namespace GaiaDrawingEnginee
 
     public class DrawingDataContext
     {
-        public List<GaiaRoom> Rooms = new List<GaiaRoom>();
-        public List<DoubleFaceAttachment> DoubleFaceAttachments = new List<DoubleFaceAttachment>();
-        public List<RoomFloorMark> RoomFloorMarks = new List<RoomFloorMark>();
+        readonly List<GaiaRoom> rooms = new List<GaiaRoom>();
+        readonly List<DoubleFaceAttachment> doubleFaceAttachments = new List<DoubleFaceAttachment>();
+        readonly List<RoomFloorMark> roomFloorMarks = new List<RoomFloorMark>();
 
-        public List<GaiaRoom> GetRooms() { return Rooms; }
-        public List<DoubleFaceAttachment> GetDoubleFaceAttachments() { return DoubleFaceAttachments; }
-        public List<RoomFloorMark> GetRoomFloorMarks() { return RoomFloorMarks; }
+        public List<GaiaRoom> GetRooms() { return rooms; }
+        public List<DoubleFaceAttachment> GetDoubleFaceAttachments() { return doubleFaceAttachments; }
+        public List<RoomFloorMark> GetRoomFloorMarks() { return roomFloorMarks; }
 
         public GaiaWall GetWall(string guid)
         {
-            return Rooms.SelectMany(r => r.Walls).FirstOrDefault(w => w.GUID == guid);
+            return rooms.SelectMany(r => r.GetWalls()).FirstOrDefault(w => w.GUID == guid);
         }
 
-        public void AddRoom(GaiaRoom room) { Rooms.Add(room); }
+        public void AddRoom(GaiaRoom room) { rooms.Add(room); }
 
         // Links the hole to the walls on both faces (added before it) and lists it on each of them.
         public void AddDoubleFaceAttachment(DoubleFaceAttachment attachment)
         {
             attachment.faceWall = GetWall(attachment.AttachedWallFaceGUID);
             attachment.backWall = GetWall(attachment.AttachedWallBackGUID);
-            if (attachment.faceWall != null) attachment.faceWall.DoubleFaceAttachments.Add(attachment);
-            if (attachment.backWall != null && attachment.backWall != attachment.faceWall) attachment.backWall.DoubleFaceAttachments.Add(attachment);
-            DoubleFaceAttachments.Add(attachment);
+            if (attachment.faceWall != null) attachment.faceWall.GetDoubleFaceAttachments().Add(attachment);
+            if (attachment.backWall != null && attachment.backWall != attachment.faceWall) attachment.backWall.GetDoubleFaceAttachments().Add(attachment);
+            doubleFaceAttachments.Add(attachment);
         }
-
-        public void AddRoomFloorMark(RoomFloorMark mark) { RoomFloorMarks.Add(mark); }
     }
 
     public class GaiaPoint
@@ -56,9 +54,9 @@ namespace GaiaDrawingEnginee
     public class GaiaRoom
     {
         public string GUID;
-        public List<GaiaWall> Walls = new List<GaiaWall>();
-        public List<GaiaWall> GetWalls() { return Walls; }
-        public void AddWall(GaiaWall wall) { wall.Room = this; Walls.Add(wall); }
+        readonly List<GaiaWall> walls = new List<GaiaWall>();
+        public List<GaiaWall> GetWalls() { return walls; }
+        public void AddWall(GaiaWall wall) { wall.Room = this; walls.Add(wall); }
     }
 
     public class GaiaWall
@@ -66,8 +64,8 @@ namespace GaiaDrawingEnginee
         public string GUID;
         public GaiaRoom Room;
         public GaiaPoint StartingPoint, EndingPoint;
-        public List<DoubleFaceAttachment> DoubleFaceAttachments = new List<DoubleFaceAttachment>();
-        public List<DoubleFaceAttachment> GetDoubleFaceAttachments() { return DoubleFaceAttachments; }
+        readonly List<DoubleFaceAttachment> doubleFaceAttachments = new List<DoubleFaceAttachment>();
+        public List<DoubleFaceAttachment> GetDoubleFaceAttachments() { return doubleFaceAttachments; }
     }
 
     // Size of a hole or floor mark, in metres.

@@ -1,5 +1,6 @@
 // Stand-in for the backend server: answers every PCController person… call over HTTP, computed from data/*.json and the request.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -15,7 +16,7 @@ using System.Threading;
 
 /// <summary>
 /// POST /&lt;method&gt; with a JSON request answers {IsOperationSuccess, ErrorMessage, Result}.
-/// GET /images/&lt;name&gt;-&lt;w&gt;x&lt;h&gt;.png answers a blank PNG of that size; GET /share/… a page showing a shared panorama.
+/// GET /images/&lt;name&gt;-&lt;w&gt;x&lt;h&gt;.png answers a blank PNG of that size.
 /// Clients, saved designs, renders and favourites are kept in memory.
 /// </summary>
 public class StandInServer
@@ -23,29 +24,21 @@ public class StandInServer
     static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
     readonly HttpListener listener = new HttpListener();
     readonly object gate = new object();
-    readonly Dictionary<string, byte[]> pngs = new Dictionary<string, byte[]>();
     readonly List<JsonObject> renders = new List<JsonObject>();
     readonly string baseUrl;
     readonly JsonObject customer;
     readonly JsonArray menus, renderTypes;
     readonly List<JsonObject> products, groups, clients, designs;
 
-    public string BaseUrl { get { return baseUrl; } }
-
-    public static StandInServer Start(int port, string dataDir = null)
+    /// <summary>Data from data/*.json next to the program.</summary>
+    public static StandInServer Start(int port)
     {
-        return new StandInServer(port, dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
+        return new StandInServer(port);
     }
 
-    public static void Main(string[] args)
+    StandInServer(int port)
     {
-        StandInServer server = Start(args.Length > 0 ? int.Parse(args[0]) : 5080, args.Length > 1 ? args[1] : null);
-        Console.WriteLine("Stand-in server listening on " + server.baseUrl);
-        Thread.Sleep(Timeout.Infinite);
-    }
-
-    StandInServer(int port, string dir)
-    {
+        string dir = Path.Combine(AppContext.BaseDirectory, "data");
         JsonNode Load(string name) { return JsonNode.Parse(File.ReadAllText(Path.Combine(dir, name + ".json"))); }
         List<JsonObject> Objects(string name) { return Load(name).AsArray().Select(n => n.AsObject()).ToList(); }
         customer = Load("customer").AsObject();
@@ -107,17 +100,9 @@ public class StandInServer
                 body = Png(path.Substring(7));
                 type = "image/png";
             }
-            else if (path.StartsWith("share/") || path.StartsWith("krpano/"))
-            {
-                List<string> images;
-                lock (gate) images = PageImages(path, context.Request.QueryString);
-                body = Encoding.UTF8.GetBytes("<html><body>" + string.Concat(images.Select(i => "<img src=\"" + WebUtility.HtmlEncode(i) + "\">")) + "</body></html>");
-                type = "text/html; charset=utf-8";
-            }
             else
             {
-                string text = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                JsonObject request = (string.IsNullOrWhiteSpace(text) ? null : JsonNode.Parse(text) as JsonObject) ?? new JsonObject();
+                JsonObject request = JsonNode.Parse(context.Request.InputStream).AsObject();
                 JsonObject answer;
                 lock (gate) answer = Answer(path, request);
                 // Image paths in the data are relative to this server.
@@ -150,15 +135,10 @@ public class StandInServer
     static double Num(JsonNode node) { return node == null ? 0 : double.Parse(node.ToJsonString().Trim('"'), CultureInfo.InvariantCulture); }
     static int Int(JsonNode node) { return (int)Num(node); }
     static string Str(JsonNode node) { return node == null ? "" : node.GetValue<string>(); }
-    static bool Bool(JsonNode node) { return node != null && node.GetValue<bool>(); }
     static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
 
     JsonObject Answer(string method, JsonObject q)
     {
-        if (!method.StartsWith("person") && method != "saveHouseLayoutSolution")
-        {
-            return null;
-        }
         if (method != "personRenderHousePanorama" && Int(q["CustomerID"]) != Int(customer["CustomerID"]))
         {
             return Fail("客户不存在");
@@ -175,9 +155,7 @@ public class StandInServer
                     ["FavoriateGroups"] = new JsonArray(PageOf(groups, q).Select(g => (JsonNode)new JsonObject
                     { ["GUID"] = g["GUID"].DeepClone(), ["Name"] = g["Name"].DeepClone(), ["ImageUrl"] = g["ImageUrl"].DeepClone() }).ToArray())
                 });
-            case "personGroupsDetail":
-                JsonObject group = groups.FirstOrDefault(g => Str(g["GUID"]) == Str(q["GUID"]));
-                return group == null ? Fail("套装不存在") : Ok(group);
+            case "personGroupsDetail": return Ok(groups.First(g => Str(g["GUID"]) == Str(q["GUID"])));
             case "personGetRenderCoin": return Ok(customer["RenderCoin"]);
             case "personGetVipStatus": return Ok(customer["IsVip"]);
             case "personnGetRenderType": return Ok(renderTypes);
@@ -198,26 +176,13 @@ public class StandInServer
     #region 产品
     static IEnumerable<JsonObject> PageOf(IEnumerable<JsonObject> list, JsonObject q)
     {
-        int size = q["PageSize"] == null ? 10 : Int(q["PageSize"]);
-        return list.Skip((Math.Max(Int(q["PageIndex"]), 1) - 1) * size).Take(size);
+        int size = Int(q["PageSize"]);
+        return list.Skip((Int(q["PageIndex"]) - 1) * size).Take(size);
     }
 
-    JsonObject ProductPage(IEnumerable<JsonObject> found, JsonObject q)
+    static JsonObject ProductPage(IEnumerable<JsonObject> found, JsonObject q)
     {
-        List<JsonObject> all = found.ToList();
-        JsonArray page = new JsonArray();
-        foreach (JsonObject p in PageOf(all, q))
-        {
-            JsonObject copy = p.DeepClone().AsObject();
-            copy["IsCustomerFavorite"] = IsFavoriteProduct(p);
-            page.Add(copy);
-        }
-        return new JsonObject { ["RecordCount"] = all.Count, ["Products"] = page };
-    }
-
-    bool IsFavoriteProduct(JsonObject p)
-    {
-        return customer["FavoriteProductIDs"].AsArray().Any(id => Int(id) == Int(p["ID"]));
+        return new JsonObject { ["RecordCount"] = found.Count(), ["Products"] = new JsonArray(PageOf(found, q).Select(p => p.DeepClone()).ToArray()) };
     }
 
     /// <summary>Catalogue products by menu, search key (ID or part of the name), price, material, style, extra values and favourites.</summary>
@@ -234,10 +199,7 @@ public class StandInServer
         {
             list = list.Where(p => p["ID"].ToString() == key || Str(p["Name"]).Contains(key));
         }
-        if (q["ToPrice"] != null)
-        {
-            list = list.Where(p => Num(p["Price"]) >= Num(q["FromPrice"]) && Num(p["Price"]) <= Num(q["ToPrice"]));
-        }
+        list = list.Where(p => Num(p["Price"]) >= Num(q["FromPrice"]) && Num(p["Price"]) <= Num(q["ToPrice"]));
         string material = Str(q["Meterial"]), style = Str(q["Style"]);
         if (material.Length > 0) list = list.Where(p => Str(p["Material"]) == material);
         if (style.Length > 0) list = list.Where(p => Str(p["Style"]) == style);
@@ -245,35 +207,28 @@ public class StandInServer
         {
             int conf = Int(extra["ExtraConfID"]);
             List<string> values = extra["Values"].AsArray().Select(v => Str(v)).ToList();
-            list = list.Where(p => (p["ExtraValues"]?.AsArray() ?? new JsonArray()).Any(e => Int(e["ExtraConfID"]) == conf
-                && e["Values"].AsArray().Any(v => values.Contains(Str(v)))));
+            list = list.Where(p => p["ExtraValues"]?.AsArray().Any(e => Int(e["ExtraConfID"]) == conf
+                && e["Values"].AsArray().Any(v => values.Contains(Str(v)))) == true);
         }
-        if (Bool(q["IsOlnyCustomerFavorite"]))
+        if ((bool)q["IsOlnyCustomerFavorite"])
         {
-            list = list.Where(IsFavoriteProduct);
+            list = list.Where(p => customer["FavoriteProductIDs"].AsArray().Any(id => Int(id) == Int(p["ID"])));
         }
-        return Bool(q["IsDescending"]) ? list.OrderByDescending(p => Int(p["ID"])) : list.OrderBy(p => Int(p["ID"]));
+        return (bool)q["IsDescending"] ? list.OrderByDescending(p => Int(p["ID"])) : list.OrderBy(p => Int(p["ID"]));
     }
     #endregion
 
     #region 渲染
-    JsonObject RenderType(int imageType)
-    {
-        return renderTypes.Select(t => t.AsObject()).FirstOrDefault(t => Int(t["ImageType"]) == imageType);
-    }
-
     /// <summary>Keeps the request (its InputJson must be the render JSON) once the price is covered by the coins.</summary>
     JsonObject SubmitRender(JsonObject q)
     {
-        string input = Str(q["InputJson"]);
-        if (input.Length == 0) return Fail("渲染数据为空");
-        try { JsonNode.Parse(input); }
+        try { JsonNode.Parse(Str(q["InputJson"])); }
         catch (JsonException) { return Fail("渲染数据格式错误"); }
-        JsonObject type = RenderType(Int(q["ExportImageType"]));
+        JsonNode type = renderTypes.FirstOrDefault(t => Int(t["ImageType"]) == Int(q["ExportImageType"]));
         if (type == null) return Fail("渲染类型不存在");
         if (Int(type["Price"]) > Num(customer["RenderCoin"])) return Fail("渲染币不足");
         int id = renders.Count + 1;
-        renders.Add(new JsonObject { ["RenderTaskID"] = id, ["ExportImageType"] = Int(type["ImageType"]), ["Polls"] = 0, ["Request"] = q.DeepClone() });
+        renders.Add(new JsonObject { ["Type"] = type.DeepClone(), ["Polls"] = 0, ["Request"] = q.DeepClone() });
         return Ok(new JsonObject { ["RenderTaskID"] = id });
     }
 
@@ -281,17 +236,13 @@ public class StandInServer
     JsonObject RenderStatus(JsonObject q)
     {
         int id = Int(q["RenderTaskID"]);
-        if (id < 1 || id > renders.Count) return Fail("渲染任务不存在");
         JsonObject render = renders[id - 1];
         int polls = Int(render["Polls"]) + 1;
         render["Polls"] = polls;
         int progress = Math.Min(100, polls * 25);
-        JsonObject type = RenderType(Int(render["ExportImageType"]));
-        int w = Int(type["Width"]), h = Int(type["Height"]);
+        int w = Int(render["Type"]["Width"]), h = Int(render["Type"]["Height"]);
         return Ok(new JsonObject
         {
-            ["RenderTaskID"] = id,
-            ["ExportImageType"] = render["ExportImageType"].DeepClone(),
             ["Progress"] = progress,
             ["IsFinished"] = progress == 100,
             ["ImageURL"] = progress == 100 ? "/images/render" + id + "-" + w + "x" + h + ".png" : "",
@@ -311,47 +262,27 @@ public class StandInServer
     }
     #endregion
 
-    /// <summary>A shared panorama's page shows its image; a krpano tour shows the design's panoramas named in scenes.</summary>
-    List<string> PageImages(string path, System.Collections.Specialized.NameValueCollection query)
-    {
-        if (path.StartsWith("share/")) return new List<string> { query["image"] };
-        JsonObject design = designs.FirstOrDefault(d => Str(d["gUID"]) == query["solution"]);
-        List<string> scenes = (query["scenes"] ?? "").Split(',').ToList();
-        return (design?["solutionTextures"]?.AsArray() ?? new JsonArray()).Where(t => scenes.Contains(Str(t["gUID"])))
-            .Select(t => Str(t["ImageUrl"]).StartsWith("/") ? baseUrl + Str(t["ImageUrl"]) : Str(t["ImageUrl"])).ToList();
-    }
-
     #region 客户与方案
     JsonObject CreateClient(JsonObject q)
     {
-        JsonObject c = q["Client"] as JsonObject;
-        if (c == null || Str(c["Name"]).Trim().Length == 0) return Fail("客户称谓不能为空");
-        if (Str(c["GUID"]).Length == 0) return Fail("客户GUID为空");
-        if (clients.Any(x => Str(x["GUID"]) == Str(c["GUID"]))) return Fail("客户已存在");
-        JsonObject client = c.DeepClone().AsObject();
+        JsonObject client = q["Client"].DeepClone().AsObject();
         client["CreatedOn"] = Now();
         client["UpdatedOn"] = Now();
         clients.Insert(0, client);
-        return Ok(client);
+        return Ok(null);
     }
 
     /// <summary>Keeps the design (a new ID when it has none) and its client, new or updated.</summary>
     JsonObject SaveDesign(JsonObject q)
     {
-        JsonObject design = q["Solution"] as JsonObject, client = q["Client"] as JsonObject;
-        if (design == null) return Fail("方案数据为空");
-        if (client == null || Str(client["Name"]).Trim().Length == 0) return Fail("请输入客户称谓");
-        design = design.DeepClone().AsObject();
+        JsonObject design = q["Solution"].DeepClone().AsObject(), client = q["Client"].DeepClone().AsObject();
         int id = Int(design["id"]);
         if (id == 0) id = designs.Max(d => Int(d["id"])) + 1;
         design["id"] = id;
-        if (Str(design["gUID"]).Length == 0) design["gUID"] = Guid.NewGuid().ToString();
-        design["ClientGUID"] = client["GUID"]?.DeepClone();
+        design["ClientGUID"] = client["GUID"].DeepClone();
         designs.RemoveAll(d => Int(d["id"]) == id);
         designs.Add(design);
 
-        client = client.DeepClone().AsObject();
-        if (Str(client["GUID"]).Length == 0) client["GUID"] = Guid.NewGuid().ToString();
         client["UpdatedOn"] = Now();
         int at = clients.FindIndex(c => Str(c["GUID"]) == Str(client["GUID"]));
         if (at >= 0) clients[at] = client; else clients.Insert(0, client);
@@ -363,7 +294,7 @@ public class StandInServer
     {
         string guid = Str(design["gUID"]);
         JsonArray images = new JsonArray();
-        foreach (JsonNode t in design["solutionTextures"]?.AsArray() ?? new JsonArray())
+        foreach (JsonNode t in design["solutionTextures"].AsArray())
         {
             images.Add(new JsonObject
             {
@@ -372,13 +303,12 @@ public class StandInServer
             });
         }
         JsonArray counted = new JsonArray();
-        foreach (var same in (design["ProductList"]?.AsArray() ?? new JsonArray()).Where(p => Int(p["DeleteStatus"]) == 0).GroupBy(p => Int(p["ProductID"])))
+        foreach (var same in design["ProductList"].AsArray().Where(p => Int(p["DeleteStatus"]) == 0).GroupBy(p => Int(p["ProductID"])))
         {
-            JsonObject product = products.FirstOrDefault(p => Int(p["ID"]) == same.Key);
             counted.Add(new JsonObject
             {
-                ["ProductID"] = same.Key, ["PriceID"] = same.First()["PriceID"]?.DeepClone(), ["Count"] = same.Count(),
-                ["Product"] = product?.DeepClone() ?? new JsonObject { ["ID"] = same.Key, ["Name"] = same.First()["ProductName"]?.DeepClone() },
+                ["ProductID"] = same.Key, ["PriceID"] = same.First()["PriceID"].DeepClone(), ["Count"] = same.Count(),
+                ["Product"] = products.First(p => Int(p["ID"]) == same.Key).DeepClone(),
             });
         }
         return new JsonObject
@@ -386,8 +316,8 @@ public class StandInServer
             ["ID"] = design["id"].DeepClone(),
             ["GUID"] = guid,
             ["IsCustomerFavourite"] = customer["FavoriteSolutionGUIDs"].AsArray().Any(g => Str(g) == guid),
-            ["SummaryItem"] = new JsonObject { ["SolutionGUID"] = guid, ["Name"] = design["name"]?.DeepClone(), ["Area"] = Num(design["area"]), ["DesignerName"] = customer["Name"].DeepClone() },
-            ["SolutionArea"] = design["houseSolutionArea"]?.DeepClone(),
+            ["SummaryItem"] = new JsonObject { ["SolutionGUID"] = guid },
+            ["SolutionArea"] = design["houseSolutionArea"].DeepClone(),
             ["Images"] = images,
             ["Products"] = counted,
             ["Solution"] = design.DeepClone(),
@@ -399,54 +329,42 @@ public class StandInServer
         string guid = Str(q["SolutionGUID"]);
         if (!designs.Any(d => Str(d["gUID"]) == guid)) return Fail("方案不存在");
         JsonArray favorites = customer["FavoriteSolutionGUIDs"].AsArray();
-        JsonNode had = favorites.FirstOrDefault(g => Str(g) == guid);
-        if (Bool(q["IsFavorite"]) && had == null) favorites.Add(guid);
-        if (!Bool(q["IsFavorite"]) && had != null) favorites.Remove(had);
+        favorites.Remove(favorites.FirstOrDefault(g => Str(g) == guid));
+        if ((bool)q["IsFavorite"]) favorites.Add(guid);
         return Ok(null);
     }
     #endregion
 
     #region 图片
     /// <summary>A blank (white, 1-bit grey) PNG whose size is in the name: room-800x600.png.</summary>
-    byte[] Png(string name)
+    static byte[] Png(string name)
     {
         Match m = Regex.Match(name, @"-(\d{1,4})x(\d{1,4})\.png$");
         if (!m.Success) return null;
         int w = int.Parse(m.Groups[1].Value), h = int.Parse(m.Groups[2].Value);
-        if (w == 0 || h == 0) return null;
-        lock (pngs)
+        MemoryStream raw = new MemoryStream();
+        using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest, true))
         {
-            string key = w + "x" + h;
-            if (pngs.TryGetValue(key, out byte[] cached)) return cached;
-            MemoryStream raw = new MemoryStream();
-            using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-            {
-                byte[] row = Enumerable.Repeat((byte)0xFF, (w + 7) / 8 + 1).ToArray();
-                row[0] = 0;
-                for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
-            }
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            byte[] header = new byte[13];
-            BigEndian(header, 0, (uint)w);
-            BigEndian(header, 4, (uint)h);
-            header[8] = 1;
-            Chunk(png, "IHDR", header);
-            Chunk(png, "IDAT", raw.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return pngs[key] = png.ToArray();
+            byte[] row = Enumerable.Repeat((byte)0xFF, (w + 7) / 8 + 1).ToArray();
+            row[0] = 0;
+            for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
         }
-    }
-
-    static void BigEndian(byte[] b, int at, uint v)
-    {
-        b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
+        MemoryStream png = new MemoryStream();
+        png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+        byte[] header = new byte[13];
+        BinaryPrimitives.WriteInt32BigEndian(header, w);
+        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), h);
+        header[8] = 1;
+        Chunk(png, "IHDR", header);
+        Chunk(png, "IDAT", raw.ToArray());
+        Chunk(png, "IEND", new byte[0]);
+        return png.ToArray();
     }
 
     static void Chunk(Stream s, string type, byte[] data)
     {
         byte[] head = new byte[8];
-        BigEndian(head, 0, (uint)data.Length);
+        BinaryPrimitives.WriteInt32BigEndian(head, data.Length);
         Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
         uint crc = 0xFFFFFFFF;
         foreach (byte b in head.Skip(4).Concat(data))
@@ -455,7 +373,7 @@ public class StandInServer
             for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
         }
         byte[] tail = new byte[4];
-        BigEndian(tail, 0, ~crc);
+        BinaryPrimitives.WriteUInt32BigEndian(tail, ~crc);
         s.Write(head);
         s.Write(data);
         s.Write(tail);

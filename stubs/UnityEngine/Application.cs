@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine;
 
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 public static class Application
 {
@@ -22,8 +22,6 @@ public static class Application
         }
     }
     public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-    internal static bool quitting;
-    public static void Quit() => quitting = true;
 }
 
 public static class Screen

@@ -1,12 +1,10 @@
 // Stand-in for Unity's asset types: textures, sprites, text assets, meshes, materials.
-using System.Text;
-
 namespace UnityEngine;
 
 public class Texture : Object
 {
-    public int width { get; set; }
-    public int height { get; set; }
+    public int width { get; protected set; }
+    public int height { get; protected set; }
 }
 
 // Pixels are not decoded: a texture knows its size from the PNG/JPEG header.
@@ -39,7 +37,6 @@ public class TextAsset : Object
 {
     public TextAsset(string text) { this.text = text; }
     public string text { get; }
-    public byte[] bytes => Encoding.UTF8.GetBytes(text);
 }
 
 public class Mesh : Object
@@ -51,5 +48,4 @@ public class Mesh : Object
 public class Material : Object
 {
     public Texture mainTexture { get; set; }
-    public Color color { get; set; } = Color.white;
 }

@@ -12,11 +12,9 @@ internal static class Cloner
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+    internal static GameObject Clone(GameObject src, Transform parent)
     {
-        if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-        GameObject src = original as GameObject ?? (original as Component)?.go;
-        if (src == null) { Object copy = original.ShallowCopy(); copy.name = original.name + "(Clone)"; return copy; }
+        if (!src) throw new ArgumentException("The Object you want to instantiate is null.");
         var map = new Dictionary<Object, Object>();
         GameObject root = CopyTree(src, map);
         root.name = src.name + "(Clone)";
@@ -26,11 +24,11 @@ internal static class Cloner
             bool engine = from.GetType().Assembly == typeof(Object).Assembly;
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(All))
-                    if ((engine || Serialized(f)) && Copy(f.GetValue(from), map, out object v)) f.SetValue(to, v);
+                    if ((engine || f.IsPublic) && Copy(f.GetValue(from), map, out object v)) f.SetValue(to, v);
         }
-        if (parent != null) root.transform.SetParent(parent, worldPositionStays);
+        if (parent != null) root.transform.SetParent(parent, false);
         else { Engine.AddRoot(root); Engine.Refresh(root); }
-        return map[original];
+        return root;
     }
 
     static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
@@ -49,16 +47,12 @@ internal static class Cloner
         return g;
     }
 
-    // What Unity serializes (and so copies): engine components' fields, scripts' public or [SerializeField] fields.
-    static bool Serialized(FieldInfo f) => !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0
-        && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
-
     // Objects inside the tree become their clones; arrays, lists and [Serializable] classes are copied; events start empty.
     static bool Copy(object v, Dictionary<Object, Object> map, out object result)
     {
         result = v;
         Type vt = v?.GetType();
-        if (v == null || v is string || vt.IsValueType || v is Type) return true;
+        if (v == null || v is string || vt.IsValueType) return true;
         if (v is Object o) { if (map.TryGetValue(o, out Object c)) result = c; return true; }
         if (v is UnityEventBase) { result = Activator.CreateInstance(vt); return true; }
         if (v is Array a)
@@ -79,7 +73,7 @@ internal static class Cloner
         result = Activator.CreateInstance(vt, true);
         for (Type t = vt; t != typeof(object); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(All))
-                if (Serialized(f) && Copy(f.GetValue(v), map, out object e)) f.SetValue(result, e);
+                if (f.IsPublic && Copy(f.GetValue(v), map, out object e)) f.SetValue(result, e);
         return true;
     }
 }

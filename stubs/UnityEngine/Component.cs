@@ -5,8 +5,8 @@ public class Component : Object
 {
     internal GameObject go;
     public GameObject gameObject => go;
-    public virtual Transform transform => go?.transform;
-    public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+    public Transform transform => go.transform;
+    public override string name { get => go.name; set => go.name = value; }
 
     public T GetComponent<T>() => go.GetComponent<T>();
     public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -20,7 +20,7 @@ public class Behaviour : Component
     public bool enabled
     {
         get => _enabled;
-        set { if (_enabled == value) return; _enabled = value; if (go != null) Engine.Refresh(go); }
+        set { if (_enabled == value) return; _enabled = value; Engine.Refresh(go); }
     }
-    public bool isActiveAndEnabled => _enabled && go != null && go.activeInHierarchy;
+    public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
 }

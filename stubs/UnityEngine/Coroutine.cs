@@ -1,18 +1,11 @@
-// Stand-in for Unity's coroutines and yield instructions.
+// Stand-in for Unity's coroutines: they wait a frame on `yield null`, a download on `yield` a WWW, and run nested enumerators.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class YieldInstruction { }
-
-// WaitForSeconds is over on the next frame: the headless player does not wait real time.
-public sealed class WaitForSeconds : YieldInstruction { public WaitForSeconds(float seconds) { } }
-public sealed class WaitForEndOfFrame : YieldInstruction { }
-public sealed class WaitUntil : YieldInstruction { internal readonly Func<bool> predicate; public WaitUntil(Func<bool> predicate) { this.predicate = predicate; } }
-
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
     internal readonly MonoBehaviour owner;
     internal bool done;
@@ -22,13 +15,7 @@ public sealed class Coroutine : YieldInstruction
 
     internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
-    internal bool Ready => wait switch
-    {
-        WWW w => w.isDone,
-        Coroutine c => c.done,
-        WaitUntil u => u.predicate(),
-        _ => Time.frameCount > waitFrame,
-    };
+    internal bool Ready => wait is WWW w ? w.isDone : Time.frameCount > waitFrame;
 
     // Runs the routine (and the enumerators it yields) up to its next wait.
     internal void Step()

@@ -11,7 +11,6 @@ internal static class Engine
 {
     internal static readonly List<GameObject> roots = new();
     internal static readonly List<Coroutine> coroutines = new();
-    internal static readonly List<(MonoBehaviour mb, string method)> invokes = new();
     internal static readonly List<Object> toDestroy = new();
     internal static readonly List<WWW> downloads = new();
     internal static TextWriter Out = Console.Out;
@@ -85,14 +84,13 @@ internal static class Engine
             if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
             if (mb.awoken) Call(mb, "OnDestroy");
             coroutines.RemoveAll(r => r.owner == mb);
-            invokes.RemoveAll(i => i.mb == mb);
         }
         c.destroyed = true;
     }
 
-    internal static bool Busy => coroutines.Count + invokes.Count + toDestroy.Count + downloads.Count > 0;
+    internal static bool Busy => coroutines.Count + toDestroy.Count + downloads.Count > 0;
 
-    // One frame: finished downloads, Start, Update, Invoke, coroutines, then destroys.
+    // One frame: finished downloads, Start, Update, coroutines, then destroys.
     internal static void Frame()
     {
         WWW.FinishAll();
@@ -103,12 +101,6 @@ internal static class Engine
         foreach (MonoBehaviour mb in live)
             if (mb.onEnabled && mb.started) Call(mb, "Update");
         Input.pressed = false;
-        foreach (var inv in invokes.ToArray())
-        {
-            invokes.Remove(inv);
-            MethodInfo m = FindMethod(inv.mb.GetType(), inv.method, false);
-            if (m != null) Call(inv.mb, m, null);
-        }
         foreach (Coroutine c in coroutines.ToArray())
             if (!c.done && !c.owner.gameObject.activeInHierarchy) c.done = true;
             else if (!c.done && c.Ready) c.Step();
@@ -120,9 +112,8 @@ internal static class Engine
     internal static void Reset()
     {
         foreach (GameObject g in roots.ToArray()) DestroyNow(g);
-        coroutines.Clear(); invokes.Clear(); toDestroy.Clear();
+        coroutines.Clear(); toDestroy.Clear();
         WWW.FinishAll();
         Time.frameCount = 0; Input.pressed = false; PlayerPrefs.Reload(); Resources.cache.Clear();
-        EventSystems.EventSystem.current = null;
     }
 }

@@ -13,19 +13,15 @@ public abstract class UnityEventBase
     public void RemoveAllListeners() => listeners.Clear();
 }
 
-[Serializable]
 public class UnityEvent : UnityEventBase
 {
     public void AddListener(UnityAction call) => listeners.Add(call);
-    public void RemoveListener(UnityAction call) => listeners.Remove(call);
     // Listeners are called in order; one added or removed during Invoke takes effect next time.
     public void Invoke() { foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)(); }
 }
 
-[Serializable]
 public class UnityEvent<T0> : UnityEventBase
 {
     public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-    public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
     public void Invoke(T0 arg0) { foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0); }
 }

@@ -13,7 +13,6 @@ public sealed class GameObject : Object
     bool _activeSelf = true;
     public readonly Transform transform = new RectTransform();
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, true) { }
     internal GameObject(string name, bool scene)
     {
@@ -23,7 +22,6 @@ public sealed class GameObject : Object
         if (scene) Engine.AddRoot(this);
     }
 
-    public GameObject gameObject => this;
     public bool activeSelf => _activeSelf;
     public bool activeInHierarchy => _activeSelf && (transform._parent != null ? transform._parent.go.activeInHierarchy : inScene);
     public void SetActive(bool value)

@@ -11,7 +11,7 @@ namespace UnityEngine;
 public static class HeadlessPlayer
 {
     // A frame loop that never settles (a script polling forever) stops after this many frames.
-    public const int MaxFrames = 300;
+    const int MaxFrames = 300;
 
     class PlayerError : Exception { public PlayerError(string m) : base(m) { } }
 
@@ -19,7 +19,7 @@ public static class HeadlessPlayer
     public static void Run(TextReader input, TextWriter output)
     {
         string line;
-        while (!Application.quitting && (line = input.ReadLine()) != null && line.Trim() != "quit")
+        while ((line = input.ReadLine()) != null && line.Trim() != "quit")
         {
             output.Write(Execute(line));
             output.Flush();
@@ -52,7 +52,7 @@ public static class HeadlessPlayer
     }
 
     // Destroys every root object and clears the engine's static state, so a test can build a new scene.
-    public static void Reset() { Engine.Reset(); Application.quitting = false; }
+    public static void Reset() => Engine.Reset();
 
     static void Command(string line)
     {
@@ -61,18 +61,15 @@ public static class HeadlessPlayer
         GameObject g = cmd == "send" || cmd == "tap" || cmd == "quit" || cmd == "" || (cmd == "show" && rest == "") ? null : Resolve(Next(ref rest));
         switch (cmd)
         {
-            case "": return;
-            case "quit": Application.quitting = true; return;
+            case "": case "quit": return;
             case "show": foreach (GameObject r in g == null ? Engine.roots.ToArray() : new[] { g }) Show(r, 0); return;
             case "click":
-                var data = new PointerEventData(EventSystem.current) { pointerPress = g, position = Input.mousePosition };
                 EventSystem.pointerOverUI = true;
-                try { Click(g, data); } finally { EventSystem.pointerOverUI = false; }
+                try { Click(g, new PointerEventData()); } finally { EventSystem.pointerOverUI = false; }
                 return;
             case "type":
                 InputField f = Need<InputField>(g);
                 f.text = rest;
-                f.onEndEdit.Invoke(f.text);
                 return;
             case "pick":
                 Dropdown d = Need<Dropdown>(g);

@@ -4,7 +4,5 @@ namespace UnityEngine;
 public static class Input
 {
     internal static bool pressed;
-    public static Vector3 mousePosition => new Vector3(Screen.width / 2, Screen.height / 2, 0);
     public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
-    public static bool GetMouseButtonUp(int button) => button == 0 && pressed;
 }

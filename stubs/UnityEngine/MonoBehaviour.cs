@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour: lifecycle state, coroutines and Invoke.
+// Stand-in for Unity's MonoBehaviour: lifecycle state and coroutines.
 using System.Collections;
 
 namespace UnityEngine;
@@ -10,7 +10,7 @@ public class MonoBehaviour : Behaviour
     // Runs the routine up to its first yield now, the rest on later frames.
     public Coroutine StartCoroutine(IEnumerator routine)
     {
-        if (go == null || !go.activeInHierarchy)
+        if (!go.activeInHierarchy)
         {
             Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
             return null;
@@ -22,8 +22,4 @@ public class MonoBehaviour : Behaviour
     }
     public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
     public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true; }
-
-    // Invoked methods run on the next frame: the player does not wait real seconds.
-    public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName));
-    public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.mb == this);
 }

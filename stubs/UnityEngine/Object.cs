@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Object: names, destroyed-object checks, Instantiate, Destroy, Find.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine;
@@ -16,11 +15,8 @@ public class Object
     public override bool Equals(object o) => o is Object u ? this == u : o == null && !this;
     public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-    internal Object ShallowCopy() { var c = (Object)MemberwiseClone(); c.destroyed = false; return c; }
-
-    public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, true);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
+    public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
+    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)(Object)Cloner.Clone(original as GameObject, parent);
 
     // Destruction happens at the end of the current frame.
     public static void Destroy(Object obj) { if (obj) Engine.QueueDestroy(obj); }
@@ -28,13 +24,5 @@ public class Object
     // Every object stays across scene loads here (see SceneManager).
     public static void DontDestroyOnLoad(Object target) { }
 
-    public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-    public static T[] FindObjectsOfType<T>() where T : Object
-    {
-        var list = new List<T>();
-        foreach (GameObject g in Engine.SceneObjects(true))
-            if (g is T o) list.Add(o);
-            else list.AddRange(g.components.OfType<T>());
-        return list.ToArray();
-    }
+    public static T FindObjectOfType<T>() where T : Object => Engine.SceneObjects(true).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's image codecs: reads PNG/JPEG sizes and writes blank PNGs.
-using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;

@@ -11,24 +11,23 @@ namespace UnityEngine;
 
 internal static class Prefab
 {
-    static readonly Dictionary<string, Type> types = new();
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     // The template is not in the scene: it stays inactive until Instantiate clones it.
-    internal static GameObject Load(string json, string name)
+    internal static GameObject Load(string json)
     {
         using JsonDocument doc = JsonDocument.Parse(json);
         var pending = new List<(object, JsonElement)>();
-        GameObject root = Build(doc.RootElement, null, pending, name);
+        GameObject root = Build(doc.RootElement, null, pending);
         foreach (var (target, node) in pending)
             foreach (JsonProperty p in node.EnumerateObject())
                 if (p.Name != "$type") Set(target, p.Name, p.Value, root);
         return root;
     }
 
-    static GameObject Build(JsonElement n, Transform parent, List<(object, JsonElement)> pending, string name)
+    static GameObject Build(JsonElement n, Transform parent, List<(object, JsonElement)> pending)
     {
-        var g = new GameObject(n.TryGetProperty("name", out JsonElement nm) ? nm.GetString() : name, false);
+        var g = new GameObject(n.GetProperty("name").GetString(), false);
         if (parent != null) { g.transform._parent = parent; parent.children.Add(g.transform); }
         if (n.TryGetProperty("active", out JsonElement a)) g.SetActive(a.GetBoolean());
         if (n.TryGetProperty("components", out JsonElement cs))
@@ -38,23 +37,16 @@ internal static class Prefab
                 pending.Add((typeof(Transform).IsAssignableFrom(t) ? g.transform : Engine.NewComponent(t, g), c));
             }
         if (n.TryGetProperty("children", out JsonElement ch))
-            foreach (JsonElement c in ch.EnumerateArray()) Build(c, g.transform, pending, "GameObject");
+            foreach (JsonElement c in ch.EnumerateArray()) Build(c, g.transform, pending);
         return g;
     }
 
     // A component type by simple name, from the engine, the plugins or the program.
-    static Type FindType(string name)
-    {
-        if (types.TryGetValue(name, out Type t)) return t;
-        foreach (string a in new[] { "Plugins", "Assembly-CSharp" }) try { Assembly.Load(a); } catch (Exception) { }
-        t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
-            .FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
-        return types[name] = t ?? throw new ArgumentException("prefab: unknown type " + name);
-    }
-    static Type[] Types(Assembly a) { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } }
+    static Type FindType(string name) => typeof(Object).Assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x))
+        ?? Type.GetType(name + ", Plugins") ?? Type.GetType(name + ", Assembly-CSharp") ?? throw new ArgumentException("prefab: unknown type " + name);
 
     // Sets a field or property (public or not) by name.
-    internal static void Set(object target, string name, JsonElement v, GameObject root)
+    static void Set(object target, string name, JsonElement v, GameObject root)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
@@ -66,25 +58,17 @@ internal static class Prefab
 
     static object Convert(JsonElement v, Type t, GameObject root)
     {
-        if (v.ValueKind == JsonValueKind.Null) return null;
         string s = v.ValueKind == JsonValueKind.String ? v.GetString() : null;
         if (s != null && s.StartsWith("#") && typeof(Object).IsAssignableFrom(t))
         {
             Transform at = s == "#" ? root.transform : root.transform.Find(s.Substring(1).TrimStart('/'));
             if (at == null) throw new ArgumentException("prefab: no object at " + s);
-            return t == typeof(GameObject) || t == typeof(Object) ? at.go : at.go.GetComponent(t) ?? throw new ArgumentException("prefab: no " + t.Name + " at " + s);
+            return t == typeof(GameObject) ? at.go : at.go.GetComponent(t) ?? throw new ArgumentException("prefab: no " + t.Name + " at " + s);
         }
         if (s != null && s.StartsWith("@") && typeof(Object).IsAssignableFrom(t))
             return typeof(Resources).GetMethod("Load").MakeGenericMethod(t).Invoke(null, new object[] { s.Substring(1) });
-        if (t == typeof(string)) return s ?? v.GetRawText();
-        if (t.IsEnum) return s != null ? Enum.Parse(t, s) : Enum.ToObject(t, v.GetInt64());
-        if (t == typeof(Color) || t == typeof(Vector2) || t == typeof(Vector3))
-        {
-            float[] c = v.EnumerateArray().Select(e => e.GetSingle()).Concat(new[] { 0f, 1f }).ToArray();
-            return t == typeof(Color) ? new Color(c[0], c[1], c[2], v.GetArrayLength() > 3 ? c[3] : 1) : t == typeof(Vector2) ? new Vector2(c[0], c[1]) : new Vector3(c[0], c[1], c[2]);
-        }
-        if (t.IsPrimitive || t == typeof(decimal))
-            return t == typeof(bool) ? (object)v.GetBoolean() : System.Convert.ChangeType(s ?? v.GetRawText(), t, CultureInfo.InvariantCulture);
+        if (t == typeof(Vector2)) return new Vector2(v[0].GetSingle(), v[1].GetSingle());
+        if (t.IsPrimitive) return System.Convert.ChangeType(v.GetRawText(), t, CultureInfo.InvariantCulture);
         if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
         {
             Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine;
 
-public struct Quaternion
+internal struct Quaternion
 {
     public float x, y, z, w;
     public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -11,24 +11,12 @@ public struct Quaternion
 
     static Quaternion Axis(float deg, int axis)
     {
-        float h = deg * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
+        double h = deg * Math.PI / 360;
+        float s = (float)Math.Sin(h);
         return new(axis == 0 ? s : 0, axis == 1 ? s : 0, axis == 2 ? s : 0, (float)Math.Cos(h));
     }
-    public static Quaternion Euler(float x, float y, float z) => Axis(y, 1) * Axis(x, 0) * Axis(z, 2);
-    public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+    public static Quaternion Euler(Vector3 e) => Axis(e.y, 1) * Axis(e.x, 0) * Axis(e.z, 2);
     public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
-
-    public Vector3 eulerAngles
-    {
-        get
-        {
-            float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-            float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-            bool gimbal = Math.Abs(m12) > 0.9999f;
-            return new(Wrap(Math.Asin(Mathf.Clamp(-m12, -1, 1))), Wrap(gimbal ? Math.Atan2(-m20, m00) : Math.Atan2(m02, m22)), gimbal ? 0 : Wrap(Math.Atan2(m10, m11)));
-        }
-    }
-    static float Wrap(double rad) { float d = (float)(rad * Mathf.Rad2Deg % 360); return d < 0 ? d + 360 : d; }
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

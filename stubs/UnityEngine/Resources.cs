@@ -10,17 +10,17 @@ public static class Resources
     internal static readonly Dictionary<(string, Type), Object> cache = new();
 
     // UNITY_RESOURCES_PATH, else the Resources folder next to the program.
-    public static string Root => Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH") is string e && e != ""
+    static string Root => Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH") is string e && e != ""
         ? e : Path.Combine(AppContext.BaseDirectory, "Resources");
 
-    // GameObject: X.json (a prefab); TextAsset: X.json or X.txt; Sprite/Texture2D: X.png or X.jpg.
+    // GameObject: X.json (a prefab); TextAsset: X.json or X.txt; Sprite/Texture2D: X.png.
     public static T Load<T>(string path) where T : Object
     {
         if (cache.TryGetValue((path, typeof(T)), out Object o) && o) return (T)o;
-        string file = Path.Combine(Root, path), found = Array.Find(new[] { ".json", ".txt", ".png", ".jpg" }, x => File.Exists(file + x));
+        string file = Path.Combine(Root, path), found = Array.Find(new[] { ".json", ".txt", ".png" }, x => File.Exists(file + x));
         if (found == null) return null;
         file += found;
-        if (typeof(T) == typeof(GameObject)) o = Prefab.Load(File.ReadAllText(file), Path.GetFileName(path));
+        if (typeof(T) == typeof(GameObject)) o = Prefab.Load(File.ReadAllText(file));
         else if (typeof(T) == typeof(TextAsset)) o = new TextAsset(File.ReadAllText(file));
         else
         {

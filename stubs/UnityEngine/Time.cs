@@ -1,9 +1,8 @@
-// Stand-in for Unity's Time: a fixed step per frame, so runs are repeatable.
+// Stand-in for Unity's Time: a fixed step of 0.02 s per frame, so runs are repeatable.
 namespace UnityEngine;
 
 public static class Time
 {
-    public static int frameCount { get; internal set; }
-    public static float deltaTime => 0.02f;
-    public static float time => frameCount * deltaTime;
+    internal static int frameCount;
+    public static float time => frameCount * 0.02f;
 }

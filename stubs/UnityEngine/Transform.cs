@@ -9,10 +9,9 @@ public class Transform : Component, IEnumerable
     internal Transform _parent;
     internal readonly List<Transform> children = new();
     public Vector3 localPosition;
-    public Quaternion localRotation = Quaternion.identity;
+    internal Quaternion localRotation = Quaternion.identity;
     public Vector3 localScale = Vector3.one;
 
-    public override Transform transform => this;
     public Transform parent { get => _parent; set => SetParent(value, true); }
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
@@ -45,22 +44,14 @@ public class Transform : Component, IEnumerable
         return t;
     }
 
-    public int GetSiblingIndex() => _parent != null ? _parent.children.IndexOf(this) : Engine.roots.IndexOf(go);
-    public void SetSiblingIndex(int index)
-    {
-        List<Transform> list = _parent?.children;
-        if (list == null) return;
-        list.Remove(this);
-        list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-    }
-    public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+    public void SetAsLastSibling() { if (_parent != null && _parent.children.Remove(this)) _parent.children.Add(this); }
 
     public Vector3 TransformPoint(Vector3 p)
     {
         Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
         return _parent != null ? _parent.TransformPoint(local) : local;
     }
-    public Vector3 InverseTransformPoint(Vector3 p)
+    Vector3 InverseTransformPoint(Vector3 p)
     {
         if (_parent != null) p = _parent.InverseTransformPoint(p);
         Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
@@ -71,20 +62,20 @@ public class Transform : Component, IEnumerable
         get => _parent != null ? _parent.TransformPoint(localPosition) : localPosition;
         set => localPosition = _parent != null ? _parent.InverseTransformPoint(value) : value;
     }
-    public Quaternion rotation
+    Quaternion rotation
     {
         get => _parent != null ? _parent.rotation * localRotation : localRotation;
         set => localRotation = _parent != null ? Quaternion.Inverse(_parent.rotation) * value : value;
     }
-    public Vector3 lossyScale => _parent != null ? Vector3.Scale(_parent.lossyScale, localScale) : localScale;
-    public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    Vector3 lossyScale => _parent != null ? Vector3.Scale(_parent.lossyScale, localScale) : localScale;
+    public Vector3 localEulerAngles { set => localRotation = Quaternion.Euler(value); }
+    public Vector3 eulerAngles { set => rotation = Quaternion.Euler(value); }
 }
 
 // Every GameObject's transform is a RectTransform here, so UI code finds one on any object.
 public class RectTransform : Transform
 {
     public Vector2 sizeDelta = new Vector2(100, 100);
-    public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
+    public Vector2 anchoredPosition { set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
     public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm: real HTTP GET/POST and file:// reads, done at the next frame.
+// Stand-in for Unity's WWW: real HTTP GET/POST and file:// reads, done at the next frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,25 +8,22 @@ using System.Threading.Tasks;
 
 namespace UnityEngine;
 
-public class WWW : IDisposable
+public class WWW
 {
     static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
     readonly Task<(byte[], string)> task;
-    Texture2D _texture;
+    readonly string url;
 
-    public string url { get; }
     public bool isDone { get; private set; }
     public byte[] bytes { get; private set; } = new byte[0];
     public string text => Encoding.UTF8.GetString(bytes);
     public string error { get; private set; }
 
-    public WWW(string url) : this(url, null, null) { }
-    public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-    public WWW(string url, byte[] postData) : this(url, postData, null) { }
+    public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
     public WWW(string url, byte[] postData, Dictionary<string, string> headers)
     {
         this.url = url;
-        task = Fetch(url, postData, headers ?? new Dictionary<string, string>());
+        task = Fetch(url, postData, headers);
         Engine.downloads.Add(this);
     }
 
@@ -41,7 +38,6 @@ public class WWW : IDisposable
             }
             var req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (post != null) req.Content = new ByteArrayContent(post);
-            if (post != null && !headers.ContainsKey("Content-Type")) headers["Content-Type"] = "application/x-www-form-urlencoded";
             foreach (var h in headers)
                 if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
             using HttpResponseMessage res = await http.SendAsync(req);
@@ -62,25 +58,14 @@ public class WWW : IDisposable
         }
     }
 
-    // A Texture2D sized from the downloaded PNG/JPEG header (8x8 when it is not an image).
+    // A new Texture2D sized from the downloaded PNG/JPEG header (8x8 when it is not an image).
     public Texture2D texture
     {
         get
         {
-            if (_texture != null) return _texture;
             var t = new Texture2D(8, 8) { name = Path.GetFileNameWithoutExtension(url) };
-            if (!isDone) return t;
             t.LoadImage(bytes);
-            return _texture = t;
+            return t;
         }
     }
-    public void Dispose() => Engine.downloads.Remove(this);
-}
-
-public class WWWForm
-{
-    readonly List<string> fields = new();
-    public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-    public void AddField(string fieldName, string value) => fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? ""));
-    public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields));
 }

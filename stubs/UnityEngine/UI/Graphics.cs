@@ -1,29 +1,24 @@
 // Stand-in for Unity UI's graphics: Graphic, Text, Image, RawImage.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI;
 
-public class Graphic : UIBehaviour
+public class Graphic : MonoBehaviour
 {
     public Color color = Color.white;
-    public RectTransform rectTransform => (RectTransform)transform;
 }
 
-public class MaskableGraphic : Graphic { }
-
-public class Text : MaskableGraphic
+public class Text : Graphic
 {
     string _text = "";
     public string text { get => _text; set => _text = value ?? ""; }
     public int fontSize = 14;
 }
 
-public class Image : MaskableGraphic
+public class Image : Graphic
 {
     public Sprite sprite;
 }
 
-public class RawImage : MaskableGraphic
+public class RawImage : Graphic
 {
     public Texture texture;
 }
