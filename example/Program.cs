@@ -57,12 +57,39 @@ public static class Program
         return go;
     }
 
+    /// <summary>
+    /// What the outer app hands over at start: "open ID" opens the server's design in the editor (in 3D with "3d"),
+    /// "details ID" shows its solution details.
+    /// </summary>
+    static void HandOver(string what, int solutionID, bool in3D)
+    {
+        HeadlessPlayer.RunUntilIdle();
+        PCController.pcController.personGetSolutionDetail(solutionID, (ok, detail) =>
+        {
+            if (what == "details")
+            {
+                ViewSolutionsDetailsPanel panel = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
+                panel.Initialize(detail.Result, solutionID, true);
+                panel.Open();
+            }
+            else
+            {
+                PCController.pcController.OpenExistingDesign(detail.Result, solutionID, 0);
+                ShareMethods.is3D = in3D;
+            }
+        });
+    }
+
     public static void Main(string[] args)
     {
         StandInServer server = StandInServer.Start(new Uri(PCController.Settings.ServerUrl).Port);
         try
         {
             BuildScene();
+            if (args.Length >= 2)
+            {
+                HandOver(args[0], int.Parse(args[1]), args.Length > 2 && args[2] == "3d");
+            }
             HeadlessPlayer.Run(Console.In, Console.Out);
         }
         finally
