@@ -76,6 +76,7 @@ public static class Program
             {
                 PCController.pcController.OpenExistingDesign(detail.Result, solutionID, 0);
                 ShareMethods.is3D = in3D;
+                UIBaseManger.GetWindow<LeftMenuManger>().change2D3DViewReloadMenu(in3D);
             }
         });
     }
