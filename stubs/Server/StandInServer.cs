@@ -1,10 +1,8 @@
 // Stand-in for the backend server: answers every PCController person… call over HTTP, computed from data/*.json and the request.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -254,7 +252,7 @@ public class StandInServer
     JsonObject SharePanorama(JsonObject q)
     {
         string image = Str(q["ImageURL"]);
-        if (!image.StartsWith(baseUrl + "/images/") || Png(image.Substring(baseUrl.Length + 8)) == null)
+        if (!image.StartsWith(baseUrl + "/images/") || !SizedName.IsMatch(image.Substring(baseUrl.Length + 8)))
         {
             return Fail("全景图不存在，无法分享");
         }
@@ -336,47 +334,14 @@ public class StandInServer
     #endregion
 
     #region 图片
-    /// <summary>A blank (white, 1-bit grey) PNG whose size is in the name: room-800x600.png.</summary>
+    /// <summary>An image this server makes: its size is in the name, room-800x600.png.</summary>
+    static readonly Regex SizedName = new Regex(@"-(\d{1,4})x(\d{1,4})\.png$");
+
+    /// <summary>A blank PNG of the size in the name, or null for a name without one.</summary>
     static byte[] Png(string name)
     {
-        Match m = Regex.Match(name, @"-(\d{1,4})x(\d{1,4})\.png$");
-        if (!m.Success) return null;
-        int w = int.Parse(m.Groups[1].Value), h = int.Parse(m.Groups[2].Value);
-        MemoryStream raw = new MemoryStream();
-        using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-        {
-            byte[] row = Enumerable.Repeat((byte)0xFF, (w + 7) / 8 + 1).ToArray();
-            row[0] = 0;
-            for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
-        }
-        MemoryStream png = new MemoryStream();
-        png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-        byte[] header = new byte[13];
-        BinaryPrimitives.WriteInt32BigEndian(header, w);
-        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), h);
-        header[8] = 1;
-        Chunk(png, "IHDR", header);
-        Chunk(png, "IDAT", raw.ToArray());
-        Chunk(png, "IEND", new byte[0]);
-        return png.ToArray();
-    }
-
-    static void Chunk(Stream s, string type, byte[] data)
-    {
-        byte[] head = new byte[8];
-        BinaryPrimitives.WriteInt32BigEndian(head, data.Length);
-        Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
-        uint crc = 0xFFFFFFFF;
-        foreach (byte b in head.Skip(4).Concat(data))
-        {
-            crc ^= b;
-            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-        }
-        byte[] tail = new byte[4];
-        BinaryPrimitives.WriteUInt32BigEndian(tail, ~crc);
-        s.Write(head);
-        s.Write(data);
-        s.Write(tail);
+        Match m = SizedName.Match(name);
+        return m.Success ? UnityEngine.Png.Blank(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value)) : null;
     }
     #endregion
 }
