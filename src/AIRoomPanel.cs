@@ -15,7 +15,7 @@ public class AIRoomPanel : LeftSingleBase
     {
         // The cancel panel lives at the root and hides itself in its Start, so it is made now,
         // well before the first generation opens it.
-        Instantiate(Resources.Load<GameObject>("UI/AiRoomCancelPanel")).name = "AiRoomCancelPanel";
+        UIBaseManger.LoadPanel("AiRoomCancelPanel", null);
         startBtn.onClick.AddListener(() =>
         {
             AiRoomCancelPanel.Instance.Open();

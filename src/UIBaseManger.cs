@@ -18,9 +18,7 @@ public class UIBaseManger : MonoBehaviour
         Instance = this;
         foreach (string name in new[] { "LoadingPanel", "AlertGlobalTipPanel", "VipPanel" })
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + name), transform);
-            go.name = name;
-            go.SetActive(false);
+            LoadPanel(name, transform).SetActive(false);
         }
     }
 
@@ -37,14 +35,21 @@ public class UIBaseManger : MonoBehaviour
         UIBase window;
         if (!Instance.windows.TryGetValue(typeof(T), out window))
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), Instance.transform);
-            go.name = typeof(T).Name;
+            GameObject go = LoadPanel(typeof(T).Name, Instance.transform);
             window = go.GetComponent<T>();
             Instance.windows[typeof(T)] = window;
             window.Init();
             go.SetActive(false);
         }
         return (T)window;
+    }
+
+    /// <summary>A copy of the prefab Resources/UI/&lt;name&gt; under parent, named as the prefab.</summary>
+    public static GameObject LoadPanel(string name, Transform parent)
+    {
+        GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + name), parent);
+        go.name = name;
+        return go;
     }
 
     /// <summary>Closes the open popups.</summary>

@@ -22,9 +22,7 @@ public class UIManger : MonoBehaviour
         UIView view;
         if (!views.TryGetValue(typeof(T), out view))
         {
-            GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), transform);
-            go.name = typeof(T).Name;
-            view = go.GetComponent<T>();
+            view = UIBaseManger.LoadPanel(typeof(T).Name, transform).GetComponent<T>();
             views[typeof(T)] = view;
             view.Init();
         }
