@@ -66,7 +66,11 @@ public static class Program
         HeadlessPlayer.RunUntilIdle();
         PCController.pcController.personGetSolutionDetail(solutionID, (ok, detail) =>
         {
-            if (what == "details")
+            if (!detail.IsOperationSuccess)
+            {
+                Console.WriteLine(detail.ErrorMessage);
+            }
+            else if (what == "details")
             {
                 ViewSolutionsDetailsPanel panel = UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>();
                 panel.Initialize(detail.Result, solutionID, true);

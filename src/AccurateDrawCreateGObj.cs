@@ -38,7 +38,8 @@ public class AccurateDrawCreateGObj : MonoBehaviour
             foreach (string guid in room.WallGUIDList)
             {
                 RoomWallDto wall = dto.WallList.Find(w => w != null && w.gUID == guid);
-                if (wall == null)
+                // 两面都在本房间的墙立在房间里，不是房间的边
+                if (wall == null || wall.WallMeshARoomGUID == room.gUID && wall.WallMeshBRoomGUID == room.gUID)
                 {
                     continue;
                 }

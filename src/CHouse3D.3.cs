@@ -208,8 +208,9 @@ public partial class CHouse3D : MonoBehaviour
             {
                 continue;
             }
-            RoomPointDto corner = _room.PointList[i];
-            bool turn = Dist(wall.EndX, wall.EndY, corner) < Dist(wall.BeginX, wall.BeginY, corner);
+            // 房间里独立的墙没有对应的角点，不调头
+            RoomPointDto corner = i < _room.PointList.Count ? _room.PointList[i] : null;
+            bool turn = corner != null && Dist(wall.EndX, wall.EndY, corner) < Dist(wall.BeginX, wall.BeginY, corner);
             double length = Vector2.Distance(new Vector2((float)wall.BeginX, (float)wall.BeginY), new Vector2((float)wall.EndX, (float)wall.EndY));
             CloudRenderWallDto item = new CloudRenderWallDto();
             item.wallGUID = wall.gUID;
@@ -348,8 +349,9 @@ public partial class CHouse3D : MonoBehaviour
 
     /// <summary>
     /// Builds the objects, named by GUID, that the render request reads from the scene: walls (their
-    /// ConsolidationMesh is the wall's top) and columns (Furniture01..04 at the corners, vertex 0 on
-    /// the floor and 1 at the top).
+    /// ConsolidationMesh is the wall's top, wallmesh_a and wallmesh_b its faces), rooms (a Ceiling,
+    /// hidden until a render shows it), lights (a Light) and columns (Furniture01..04 at the
+    /// corners, vertex 0 on the floor and 1 at the top).
     /// </summary>
     public void Create3DHouse()
     {
@@ -374,14 +376,28 @@ public partial class CHouse3D : MonoBehaviour
             Mesh mesh = Part("ConsolidationMesh", wallObj).AddComponent<MeshFilter>().mesh;
             mesh.vertices = new[] { b + n, e + n, e - n, b - n };
             mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+            Part("wallmesh_a", wallObj);
+            Part("wallmesh_b", wallObj);
+        }
+        foreach (RoomDto room in design.RoomList)
+        {
+            if (room != null && room.DeleteStatus != (int)EBoolean.True)
+            {
+                Part("Ceiling", Part(room.gUID, house3D)).SetActive(false);
+            }
         }
         foreach (RoomProductDto product in design.ProductList)
         {
-            if (product == null || product.DeleteStatus == (int)EBoolean.True || product.ProductType != 2)
+            if (product == null || product.DeleteStatus == (int)EBoolean.True || product.ProductType == 0)
             {
                 continue;
             }
             GameObject obj = Part(product.gUID, house3D);
+            if (product.ProductType == 1)
+            {
+                Part("Light", obj).AddComponent<Light>().enabled = false;
+                continue;
+            }
             obj.transform.position = new Vector3(ShareMethods.ToScene(product.X), ShareMethods.ToScene(product.Z), ShareMethods.ToScene(product.Y));
             obj.transform.eulerAngles = new Vector3(0, (float)product.RotationY, 0);
             // 角的顺序 1、3、2、4 绕柱一周

@@ -76,6 +76,10 @@ public class CUserInterface : MonoBehaviour
         camera.Render();
         camera.targetTexture = target;
         Texture2D tex = new Texture2D(picture.width, picture.height);
+        RenderTexture.active = picture;
+        tex.ReadPixels(new Rect(0, 0, picture.width, picture.height), 0, 0);
+        tex.Apply();
+        RenderTexture.active = null;
 
         string guid = Guid.NewGuid().ToString();
         string path = Path.Combine(Application.persistentDataPath, "EffectPictures", guid + ".png");

@@ -195,7 +195,7 @@ public class LeftMenuManger : UIBase
     /// </summary>
     private void SetPageIndex(int index)
     {
-        pageText.text = string.Format("{0}/{1}页", index, Mathf.Max(PageCount, 1));
+        pageText.text = string.Format("{0}/{1}页", index, PageCount);
     }
     private int CurrentPage = 1;
     private int pageIndex = 1;

@@ -11,9 +11,6 @@ public class QrCodeManger : MonoBehaviour
 {
     public static QrCodeManger Instance;
 
-    /// <summary>The text of the QR code shown.</summary>
-    public string qrText;
-
     RawImage qrImage;
 
     void Awake()
@@ -24,8 +21,19 @@ public class QrCodeManger : MonoBehaviour
 
     public void InitializeQC(string text)
     {
-        qrText = text;
         BitMatrix matrix = new QRCodeWriter().encode(text, BarcodeFormat.QR_CODE, 256, 256);
-        qrImage.texture = new Texture2D(matrix.Width, matrix.Height) { name = "QRCode" };
+        Color32[] pixels = new Color32[matrix.Width * matrix.Height];
+        for (int y = 0; y < matrix.Height; y++)
+        {
+            for (int x = 0; x < matrix.Width; x++)
+            {
+                byte v = matrix[x, y] ? (byte)0 : (byte)255;
+                pixels[y * matrix.Width + x] = new Color32(v, v, v, 255);
+            }
+        }
+        Texture2D tex = new Texture2D(matrix.Width, matrix.Height) { name = "QRCode" };
+        tex.SetPixels32(pixels);
+        tex.Apply();
+        qrImage.texture = tex;
     }
 }

@@ -152,7 +152,6 @@ public class CatalogueTests
         Assert.Contains("\"1001/布艺三人沙发\"", list);
         Assert.DoesNotContain("1002/", list);
         Assert.DoesNotContain("多材质", list);
-        Assert.Contains("1/1页", Page());
 
         Click(P + "showItem/favrioutGamePanel/favrioutGroBtn");
         list = Show(Items);

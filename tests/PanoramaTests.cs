@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -90,7 +91,10 @@ public class PanoramaTests
         panel.Open(string.Empty);
         scene.Do("click Canvas/CloudPanoramaPanel/shareBtn");
         Assert.Contains("QrCodeManger [texture 256x256]", scene.Do("show Canvas"));
-        Assert.StartsWith(PCController.Settings.ServerUrl + "/share/6e8d1f20", QrCodeManger.Instance.qrText);
+        Texture2D qr = (Texture2D)QrCodeManger.Instance.GetComponent<UnityEngine.UI.RawImage>().texture;
+        byte[] rgba = qr.GetPixels32().SelectMany(c => new[] { c.r, c.g, c.b, c.a }).ToArray();
+        var shown = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(rgba, qr.width, qr.height, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
+        Assert.StartsWith(PCController.Settings.ServerUrl + "/share/6e8d1f20", shown.Text);
         Assert.DoesNotContain("LoadingPanel", scene.Do("show Canvas"));
 
         panel.InitializeUrl("http://elsewhere/pano.png", "r", "s", "i");

@@ -70,9 +70,12 @@ public class RenderMenuTests
         Assert.Equal(1, request.ExportImageType);
         Assert.Equal(4, request.Points.Count);
         Assert.Equal(5.0, request.Points[1].X, 3);
-        Assert.Equal(4, request.Walls.Count);
+        Assert.Equal(5, request.Walls.Count);
+        Assert.Equal(2, request.wallBorders.Count);
+        Assert.All(request.wallBorders, b => Assert.EndsWith("000000000109", b.wallGUID));
+        Assert.Equal(2.8, request.wallBorders[0].points[0].Y, 3);
         Assert.Equal(6, request.Products.Count);
-        Assert.Equal(5, request.TiJiaoXianPoints.Count);
+        Assert.Equal(6, request.TiJiaoXianPoints.Count);
         Assert.Equal(0.1, request.zhuZiTiJiaoXianAndDingXians[0].TiJiaoXianPoints[0].Y, 3);
         Assert.Equal(Bedroom, Assert.Single(request.holeRelationRoom).GUID);
         Assert.Equal(2.5, request.CenterX, 3);
@@ -105,7 +108,7 @@ public class RenderMenuTests
         CloudRenderResult request = Request();
         Assert.Equal(1, request.isHomeMode);
         Assert.Equal(Bedroom, Assert.Single(request.holeRelationRoom).GUID);
-        Assert.Equal(16, request.wallBorders.Count);
+        Assert.Equal(18, request.wallBorders.Count);
         Assert.Equal(8.5, request.FloorLength, 3);
         Assert.Equal(pictures + 1, ShareMethods.currentProgramData.solutionTextures.Count);
         Assert.Equal(1, LastPicture().Type);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's image codecs: reads PNG/JPEG sizes and writes blank PNGs.
+// Stand-in for Unity's image codecs: reads PNG/JPEG sizes and writes RGB PNGs.
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -34,14 +34,21 @@ internal static class Png
     static int Be(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
 
     // A white, opaque RGB PNG of the given size.
-    internal static byte[] Blank(int w, int h)
+    internal static byte[] Blank(int w, int h) => Encode(w, h, null);
+
+    // An RGB PNG of the pixels, three bytes each, rows from the bottom; null is all white.
+    internal static byte[] Encode(int w, int h, byte[] rgb)
     {
         var raw = new MemoryStream();
         using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
         {
             byte[] row = new byte[1 + w * 3];
             for (int i = 1; i < row.Length; i++) row[i] = 255;
-            for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
+            for (int y = h - 1; y >= 0; y--)
+            {
+                if (rgb != null) System.Array.Copy(rgb, y * w * 3, row, 1, w * 3);
+                z.Write(row, 0, row.Length);
+            }
         }
         var png = new MemoryStream();
         png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
