@@ -6,6 +6,7 @@ using LantaviaUnityShare;
 using GaiaDrawingEnginee;
 using GaiaDrawingEnginee.Attachment;
 using System.Linq;
+using System.Globalization;
 
 public partial class CHouse3D : MonoBehaviour {
 
@@ -27,8 +28,11 @@ public partial class CHouse3D : MonoBehaviour {
             solutionID = accessodrAndValue[2];
         }
         // The solution ID is stored so that a later close call can rebuild the same cache path for
-        // this panorama.
-        curPanoramSolutionID = solutionID;
+        // this panorama; the close itself keeps it.
+        if (accessodr != "0")
+        {
+            curPanoramSolutionID = solutionID;
+        }
 
         if (accessodr == "1")
         {
@@ -191,17 +195,17 @@ public partial class CHouse3D : MonoBehaviour {
         string pValue = cValue.Split('_')[1];
         if (accessodr == "0")
         {
-            _3DCamera.GetComponent<Camera>().fieldOfView = float.Parse(pValue);
+            _3DCamera.GetComponent<Camera>().fieldOfView = float.Parse(pValue, CultureInfo.InvariantCulture);
         }
         else if (accessodr == "1")
         {
-            _3DCamera.GetComponent<Camera>().nearClipPlane = float.Parse(pValue);
+            _3DCamera.GetComponent<Camera>().nearClipPlane = float.Parse(pValue, CultureInfo.InvariantCulture);
         }
         else if (accessodr == "2")
         {
             // Only Y is replaced; the target keeps its X and Z. For example, "2_1.6" moves the
             // target from (x, 1.4, z) to (x, 1.6, z).
-            _3DTarget.transform.localPosition = new Vector3(_3DTarget.transform.localPosition.x, float.Parse(pValue), _3DTarget.transform.localPosition.z);
+            _3DTarget.transform.localPosition = new Vector3(_3DTarget.transform.localPosition.x, float.Parse(pValue, CultureInfo.InvariantCulture), _3DTarget.transform.localPosition.z);
         }
         else if (accessodr == "3")
         {

@@ -22,13 +22,11 @@ public class CloudPanoramaPanel : UIBase
             UIBaseManger.Instance.Open();
         });
 
-        // The loading panel opens before the data check, so with no data or no image URL it stays
-        // open, because nothing closes it.
         shareBtn.onClick.AddListener(() =>
         {
-            ZFTools.OpenLoadingPanel("正在生成二维码，请稍候...");
             if (data != null && !string.IsNullOrEmpty(data.ImageURL))
             {
+                ZFTools.OpenLoadingPanel("正在生成二维码，请稍候...");
                 PCController.pcController.personRenderHousePanorama(data, (n, tempData) =>
                 {
                     ZFTools.CloseLoadingPanel();

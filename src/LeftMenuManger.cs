@@ -1554,10 +1554,9 @@ public class LeftMenuManger : UIBase
             pagePanel.SetActive(true);
             ShowFiltButton();
             PageCount = Mathf.CeilToInt(data.Result.RecordCount / 10f);
-            // The empty-data notice is updated here only for listings with at least two pages.
-            if (data.Result != null&& PageCount>=2)
+            if (data.Result != null)
             {
-                RecorMsg(data.Result.Products.Count);
+                RecorMsg(data.Result.RecordCount);
             }
             if (data.Result.Products.Count > 0 && data.Result.RecordCount > 0)
             {

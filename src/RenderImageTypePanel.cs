@@ -60,6 +60,7 @@ public class RenderImageTypePanel : UIBase
 	public override void Open(string str)
 	{
 		base.Open(str);
+        rendertype = 0;
 
         // Stops the 3D orbit camera from turning while the panel is open. Close turns it back on
         // under the same condition.

@@ -409,8 +409,6 @@ public class SaveClientSolutionPanel : UIBase
         clientData.HouseAddress = villageName.text;
         clientData.ReminderTime = ZFTools.GetNowTime();
         clientData.ReminderContent = string.Empty;
-        // CreatedOn is always overwritten with the current time, whatever was set above.
-        clientData.CreatedOn= ZFTools.GetNowTime ();
         clientData.Provience = province.captionText.text;
         clientData.City = city.captionText.text;
         clientData.Country = country.captionText.text;
@@ -464,7 +462,7 @@ public class SaveClientSolutionPanel : UIBase
             go.name = i.ToString();
             go.transform.localEulerAngles = Vector3.zero;
             go.transform.localScale = Vector3.one;
-            go.transform.SetParent(imageParent);
+            go.transform.SetParent(imageParent, false);
 
             MainImageNode node = new MainImageNode();
             node.item = go;

@@ -304,7 +304,7 @@ public class ViewSolutionsDetailsPanel : UIView
             if (((insetsTextureList.ContainsKey(imagesList[PageIndex].ImageURL))
                 && (insetsTextureList[imagesList[PageIndex].ImageURL] != null) && TempIndex == PageIndex)
                 ||
-                ((insetsTextureList.ContainsKey(imagesList[PageIndex].SmallImageURL))
+                (imagesList[PageIndex].SmallImageURL != null && (insetsTextureList.ContainsKey(imagesList[PageIndex].SmallImageURL))
                 && (insetsTextureList[imagesList[PageIndex].SmallImageURL] != null)
                  && TempIndex == PageIndex)
                 )
@@ -413,7 +413,7 @@ public class ViewSolutionsDetailsPanel : UIView
     {
         // Pages cached only by small URL are not keyed by ImageURL, so the click does nothing on
         // them.
-        if (insetsTextureList.ContainsKey(imagesList[pageIndex].ImageURL))
+        if (imagesList.Count > 0 && insetsTextureList.ContainsKey(imagesList[pageIndex].ImageURL))
         {
             string url = imagesList[pageIndex].ImageURL;
             string imageRoomGuid = imagesList[pageIndex].RoomGUID;
@@ -498,9 +498,7 @@ public class ViewSolutionsDetailsPanel : UIView
             go.name = i.ToString();
             go.transform.localEulerAngles = Vector3.zero;
             go.transform.localScale = Vector3.one;
-            // Parenting after the scale and rotation reset keeps the world transform, which can
-            // change the row's local values under a scaled parent.
-            go.transform.SetParent(parent);
+            go.transform.SetParent(parent, false);
             ProductNode temp = new ProductNode();
             temp.item = go;
             temp.topText = go.transform.Find("TopText").GetComponent<Text>();

@@ -211,6 +211,15 @@ public class CatalogueTests
         Assert.Contains("皮革三人沙发", list);
         Assert.Contains("布艺三人沙发", list);
         Assert.DoesNotMatch("filterTags\n +皮革", list);
+
+        // A filter that nothing matches says so.
+        Click(P + "level2/Viewport/Content/1");
+        Click(P + "showItem/filtBtn");
+        Click(filters + "/FilterContent(Clone)/4");
+        Click(P + "filterPanel/sureBtn");
+        list = Show(P + "showItem");
+        Assert.DoesNotMatch("Text \"\\d+/", list);
+        Assert.Contains("RecordText \"目前暂无数据\"", list);
     }
 
     [Fact]

@@ -41,8 +41,10 @@ public class DesignClientTests
     {
         // The design opened as a new copy, so saving leaves the shipped one as it is.
         Scene scene = new Scene().OpenDesign(1);
+        GameObject.Find("Canvas").transform.localScale = new Vector3(0.5f, 0.5f, 1);
         scene.Do("click Canvas/TopOpratePanel/saveBtn");
         Assert.Contains("effectInput [input \"阳光花园两居室\"]", scene.Do("show " + Form));
+        Assert.Equal(1f, GameObject.Find(Form + "/scrollView/Content/1").transform.localScale.x);
         scene.Do("type " + Form + "/titleInput ");
         scene.Do("click " + Form + "/saveBtn");
         Assert.Contains("请输入客户称谓", scene.Do("show Canvas/AlertGlobalTipPanel"));
@@ -132,8 +134,10 @@ public class DesignClientTests
     public void DetailsPageImagesListProductsAndKeepTheFavouriteOnTheServer()
     {
         Scene scene = new Scene();
+        GameObject.Find("Canvas").transform.localScale = new Vector3(0.5f, 0.5f, 1);
         var detail = Detail(501);
         OpenDetails(detail);
+        Assert.Equal(1f, GameObject.Find(Details + "/products/Content/0").transform.localScale.x);
         string page = scene.Do("show " + Details);
         Assert.Contains("pageText \"1/3\"", page);
         Assert.Contains("solutionImage [texture 800x600]", page);

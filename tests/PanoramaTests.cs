@@ -101,6 +101,11 @@ public class PanoramaTests
         scene.Do("click Canvas/CloudPanoramaPanel/shareBtn");
         Assert.Equal("全景图不存在，无法分享", LitJson.JsonMapper.ToObject<ToastMessage>(UnityToPC.unityToPC.Last("AlertCommonToast3DToIOS")).message);
         Assert.DoesNotContain("LoadingPanel", scene.Do("show Canvas"));
+
+        // No image URL: nothing to share, and no loading panel left blocking the screen.
+        panel.InitializeUrl(string.Empty, "r", "s", "i");
+        scene.Do("click Canvas/CloudPanoramaPanel/shareBtn");
+        Assert.DoesNotContain("LoadingPanel", scene.Do("show Canvas"));
     }
 
     [Fact]

@@ -113,6 +113,13 @@ public class RenderMenuTests
         Assert.Equal(pictures + 1, ShareMethods.currentProgramData.solutionTextures.Count);
         Assert.Equal(1, LastPicture().Type);
         Assert.EndsWith("-800x600.png", LastPicture().ImageUrl);
+
+        // Reopened, the panel wants a new pick: the last one is not submitted again.
+        scene.Do("click " + Menu + "menuBtn");
+        scene.Do("click " + Menu + "menu3dPanel/renderBtn");
+        scene.Do("click Canvas/RenderImageTypePanel/RenderBtn");
+        Assert.Contains("请先选择渲染类型", scene.Do("show Canvas/AlertGlobalTipPanel"));
+        Assert.Equal(pictures + 1, ShareMethods.currentProgramData.solutionTextures.Count);
     }
 
     [Fact]
