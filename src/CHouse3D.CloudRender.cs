@@ -597,17 +597,16 @@ public partial class CHouse3D : MonoBehaviour
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("SetCloudRenderResultTiJiaoXianAndDingXian 2");
         // Winding is judged from the begin points of straight walls only; arc walls are left out
         // of the test.
-        List<Vector2> wallStatusList = new List<Vector2>();
+        List<Vector2> wallBeginPointList = new List<Vector2>();
         foreach (CloudRenderWallDto item in cloudRender.Walls)
         {
             if (item.isArcWall)
                 continue;
             if (!_room.WallGUIDList.Contains(item.wallGUID))
                 continue;
-            Vector2 _wallStatus = new Vector2((float)item.BeginX,(float)item.BeginY);
-            wallStatusList.Add(_wallStatus);
+            wallBeginPointList.Add(new Vector2((float)item.BeginX,(float)item.BeginY));
         }
-        bool isClockWise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(wallStatusList);
+        bool isClockWise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(wallBeginPointList);
 
         List<CloudRenderPointDto> pointList = new List<CloudRenderPointDto>();
         // Clockwise rooms are walked forward through the wall list, others backward, so the
@@ -630,7 +629,7 @@ public partial class CHouse3D : MonoBehaviour
                         CloudRenderPointDto p = item.arcPointList[j];
                         CloudRenderPointDto p1 = new CloudRenderPointDto();
                         p1.X = p.X;
-                        p1.Y = (float)0;
+                        p1.Y = 0;
                         p1.Z = p.Z;
                         pointList.Add(p1);
                     }
@@ -639,7 +638,7 @@ public partial class CHouse3D : MonoBehaviour
                 {
                     CloudRenderPointDto p1 = new CloudRenderPointDto();
                     p1.X = item.BeginX;
-                    p1.Y = (float)0;
+                    p1.Y = 0;
                     p1.Z = item.BeginY;
                     // Walls shorter than 0.05 add no points.
                     if (item.WallLength >= 0.05f)
@@ -664,7 +663,7 @@ public partial class CHouse3D : MonoBehaviour
                 {
                     CloudRenderPointDto p2 = new CloudRenderPointDto();
                     p2.X = item.EndX;
-                    p2.Y = (float)0;
+                    p2.Y = 0;
                     p2.Z = item.EndY;
                     if (item.WallLength >= 0.05f)
                     {
@@ -686,12 +685,12 @@ public partial class CHouse3D : MonoBehaviour
                         {
                             CloudRenderPointDto arcFirstPoint = new CloudRenderPointDto();
                             arcFirstPoint.X = next2Wall.BeginX;
-                            arcFirstPoint.Y = (float)0;
+                            arcFirstPoint.Y = 0;
                             arcFirstPoint.Z = next2Wall.BeginY;
 
                             CloudRenderPointDto arcSecondPoint = new CloudRenderPointDto();
                             arcSecondPoint.X = next2Wall.EndX;
-                            arcSecondPoint.Y = (float)0;
+                            arcSecondPoint.Y = 0;
                             arcSecondPoint.Z = next2Wall.EndY;
 
                             if (next2Wall.WallLength >= 0.05f)
@@ -724,7 +723,7 @@ public partial class CHouse3D : MonoBehaviour
                             {
                                 CloudRenderPointDto useLessPoint = new CloudRenderPointDto();
                                 useLessPoint.X = nextWall.BeginX;
-                                useLessPoint.Y = (float)0;
+                                useLessPoint.Y = 0;
                                 useLessPoint.Z = nextWall.BeginY;
                                 if (next2Wall.WallLength >= 0.05f)
                                 {
@@ -735,7 +734,7 @@ public partial class CHouse3D : MonoBehaviour
                             {
                                 CloudRenderPointDto useLessPoint = new CloudRenderPointDto();
                                 useLessPoint.X = next3Wall.BeginX;
-                                useLessPoint.Y = (float)0;
+                                useLessPoint.Y = 0;
                                 useLessPoint.Z = next3Wall.BeginY;
                                 if (next2Wall.WallLength >= 0.05f)
                                 {
@@ -755,7 +754,7 @@ public partial class CHouse3D : MonoBehaviour
                     CloudRenderPointDto point = pointList[0];
                     CloudRenderPointDto endPoint = new CloudRenderPointDto();
                     endPoint.X = point.X;
-                    endPoint.Y = (float)0;
+                    endPoint.Y = 0;
                     endPoint.Z = point.Z;
                     pointList.Add(endPoint);
                 }
@@ -778,7 +777,7 @@ public partial class CHouse3D : MonoBehaviour
                         CloudRenderPointDto p = item.arcPointList[j];
                         CloudRenderPointDto p1 = new CloudRenderPointDto();
                         p1.X = p.X;
-                        p1.Y = (float)0;
+                        p1.Y = 0;
                         p1.Z = p.Z;
                         pointList.Add(p1);
                     }
@@ -787,7 +786,7 @@ public partial class CHouse3D : MonoBehaviour
                 {
                     CloudRenderPointDto p1 = new CloudRenderPointDto();
                     p1.X = item.BeginX;
-                    p1.Y = (float)0;
+                    p1.Y = 0;
                     p1.Z = item.BeginY;
                     if (item.WallLength >= 0.05f)
                     {
@@ -809,7 +808,7 @@ public partial class CHouse3D : MonoBehaviour
                 {
                     CloudRenderPointDto p2 = new CloudRenderPointDto();
                     p2.X = item.EndX;
-                    p2.Y = (float)0;
+                    p2.Y = 0;
                     p2.Z = item.EndY;
                     if (item.WallLength >= 0.05f)
                     {
@@ -826,12 +825,12 @@ public partial class CHouse3D : MonoBehaviour
                         {
                             CloudRenderPointDto arcFirstPoint = new CloudRenderPointDto();
                             arcFirstPoint.X = next2Wall.BeginX;
-                            arcFirstPoint.Y = (float)0;
+                            arcFirstPoint.Y = 0;
                             arcFirstPoint.Z = next2Wall.BeginY;
 
                             CloudRenderPointDto arcSecondPoint = new CloudRenderPointDto();
                             arcSecondPoint.X = next2Wall.EndX;
-                            arcSecondPoint.Y = (float)0;
+                            arcSecondPoint.Y = 0;
                             arcSecondPoint.Z = next2Wall.EndY;
 
                             if (next2Wall.WallLength >= 0.05f)
@@ -864,7 +863,7 @@ public partial class CHouse3D : MonoBehaviour
                             {
                                 CloudRenderPointDto useLessPoint = new CloudRenderPointDto();
                                 useLessPoint.X = nextWall.BeginX;
-                                useLessPoint.Y = (float)0;
+                                useLessPoint.Y = 0;
                                 useLessPoint.Z = nextWall.BeginY;
                                 if (next2Wall.WallLength >= 0.05f)
                                 {
@@ -875,7 +874,7 @@ public partial class CHouse3D : MonoBehaviour
                             {
                                 CloudRenderPointDto useLessPoint = new CloudRenderPointDto();
                                 useLessPoint.X = next3Wall.BeginX;
-                                useLessPoint.Y = (float)0;
+                                useLessPoint.Y = 0;
                                 useLessPoint.Z = next3Wall.BeginY;
                                 if (next2Wall.WallLength >= 0.05f)
                                 {
@@ -893,7 +892,7 @@ public partial class CHouse3D : MonoBehaviour
                     CloudRenderPointDto point = pointList[0];
                     CloudRenderPointDto endPoint = new CloudRenderPointDto();
                     endPoint.X = point.X;
-                    endPoint.Y = (float)0;
+                    endPoint.Y = 0;
                     endPoint.Z = point.Z;
                     pointList.Add(endPoint);
                 }

@@ -344,8 +344,7 @@ public partial class CHouse3D : MonoBehaviour {
         // Exterior walls are always sent as an empty list.
         cadResult.ExteriorWalls = new List<CADWall>();
 
-        string cloudRenderStr = JsonMapper.ToJson(cadResult);
-        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateCADResult 6 json =" + cloudRenderStr);
+        ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateCADResult 6 json =" + JsonMapper.ToJson(cadResult));
     }
 
     /// <summary>
@@ -387,7 +386,7 @@ public partial class CHouse3D : MonoBehaviour {
         bool isFirst = false;
         foreach (RoomDto curRoom in ShareMethods.currentProgramData.RoomList)
         {
-            if (curRoom == null || curRoom.DeleteStatus == 1)
+            if (curRoom == null || curRoom.DeleteStatus == (int)EBoolean.True)
             {
                 continue;
             }
@@ -414,7 +413,7 @@ public partial class CHouse3D : MonoBehaviour {
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateCloudRenderResult SetCloudRenderResultPointData ");
                 // ProviderVersion 2 uses the accurate point builder; every other value uses the
                 // standard one.
-                if (ShareMethods.currentProgramData.ProviderVersion == 2)
+                if (ShareMethods.currentProgramData.ProviderVersion == (int)ProviderVersion.Accurate)
                 {
                     SetCloudRenderResultPointData_Accurate(cloudRenderResult, curRoom);//精度版
                 }
@@ -482,7 +481,7 @@ public partial class CHouse3D : MonoBehaviour {
                 cloudRenderResult1.Sun = new CloudRenderSunDto();
                 cloudRenderResult1.Sun.IsOpen = false;
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("CreateCloudRenderResult SetCloudRenderResultPointData ");
-                if (ShareMethods.currentProgramData.ProviderVersion == 2)
+                if (ShareMethods.currentProgramData.ProviderVersion == (int)ProviderVersion.Accurate)
                 {
                     SetCloudRenderResultPointData_Accurate(cloudRenderResult1, curRoom);//精度版
                 }
@@ -522,7 +521,7 @@ public partial class CHouse3D : MonoBehaviour {
         cloudRenderResult.wallBorders = new List<CloudRenderWallBorderDto>();
         foreach (var item in ShareMethods.currentProgramData.WallList)
         {
-            if (item == null || item.DeleteStatus == 1) {
+            if (item == null || item.DeleteStatus == (int)EBoolean.True) {
                 continue;
             }
             
@@ -556,7 +555,7 @@ public partial class CHouse3D : MonoBehaviour {
             {
                 CloudRenderWallBorderDto cloudRenderWallBorderDto = new CloudRenderWallBorderDto();
                 cloudRenderWallBorderDto.wallGUID = item.gUID;
-                cloudRenderWallBorderDto.isCreated = 0;
+                cloudRenderWallBorderDto.isCreated = (int)EBoolean.False;
                 cloudRenderWallBorderDto.points = new List<CloudRenderPointDto>();
                 int triangle1Index = consolidationMeshFilter.mesh.triangles[i];
                 int triangle2Index = consolidationMeshFilter.mesh.triangles[i + 1];

@@ -14,8 +14,7 @@ public class CloudPanoramaPanel : UIBase
     {
         closeBtn.onClick.AddListener(() =>
         {
-            string message = string.Format("0_{0}_0", UIBaseManger.GetWindow<PictureLibraryPanel>().CloudPanorama);
-            CSencesController.Instance.fnCheckCloudPanorama(message);
+            CSencesController.Instance.fnCheckCloudPanorama(string.Format("0_{0}_0", UIBaseManger.GetWindow<PictureLibraryPanel>().CloudPanorama));
             Close();
             UIBaseManger.GetWindow<PictureLibraryPanel>().gameObject.SetActive(true);
             UIBaseManger.GetWindow<SetCameraScalePanel>().gameObject.SetActive(true);

@@ -120,7 +120,7 @@ public class LeftMenuManger : UIBase
 
             // Uses the currentPage value from before the call, so set currentPage before PageCount
             // when both change.
-            pageText.text = string.Format("{0}/{1}页", currentPage, value).ToString();
+            pageText.text = string.Format("{0}/{1}页", currentPage, value);
         }
     }
 
@@ -623,8 +623,7 @@ public class LeftMenuManger : UIBase
     /// </summary>
     public void LoadScene()
     {
-        string path = PCController.pcController.pcTemporaryPath;
-        FileInfo file = new FileInfo(path);
+        FileInfo file = new FileInfo(PCController.pcController.pcTemporaryPath);
         if (file.Exists)
         {
             file.Delete();
@@ -684,8 +683,7 @@ public class LeftMenuManger : UIBase
         }
         else if (searchInput.gameObject.activeSelf)
         {
-            string keyValue = searchInput.text;
-            PCController.pcController.personGetProducts(GetData(null, keyValue, index, isClickFavriout), SearchCallback);
+            PCController.pcController.personGetProducts(GetData(null, searchInput.text, index, isClickFavriout), SearchCallback);
         }
         else
         {
@@ -943,8 +941,7 @@ public class LeftMenuManger : UIBase
     {
         if (data.IsOperationSuccess)
         {
-            string jsonStr = LitJson.JsonMapper.ToJson(data);
-            ZFTools.SaveLeftMenuTxt(jsonStr);
+            ZFTools.SaveLeftMenuTxt(LitJson.JsonMapper.ToJson(data));
             displayResultData(data.Result, ShareMethods.is3D);
         }
         else

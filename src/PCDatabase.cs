@@ -54,7 +54,7 @@ CREATE TABLE IF NOT EXISTS Location (Province TEXT, City TEXT, County TEXT, Comm
             {
                 foreach (var kv in values)
                 {
-                    cmd.Parameters.AddWithValue(kv.Key, kv.Value ?? (object)System.DBNull.Value);
+                    cmd.Parameters.AddWithValue(kv.Key, kv.Value ?? System.DBNull.Value);
                 }
             }
             cmd.ExecuteNonQuery();

@@ -109,8 +109,7 @@ public class RoomChickMessage2DPanel : UIBase {
 	private void CombineMethod(string str,ChangeType ct){
 	// methodType tells the receiver whether this is a delete or a change.
 	ct.methodType = str;
-     string message =   JsonMapper.ToJson(ct);
-     CUserInterface.userInterface.fnModify2DWall( message);
+     CUserInterface.userInterface.fnModify2DWall( JsonMapper.ToJson(ct));
 	}
 
 }
