@@ -1630,10 +1630,8 @@ public class LeftMenuManger : UIBase
                             cloneLoto.gameObject.SetActive(true);
                             cloneLoto.GetComponent<Image>().sprite = ZFTools.DisplaySprite(filepath);
 
-                            // Despite the names, srcHeight holds the texture width and srcWidth
-                            // its height.
-                            int srcHeight = cloneLoto.GetComponent<Image>().sprite.texture.width;
-                            int srcWidth = cloneLoto.GetComponent<Image>().sprite.texture.height;
+                            int srcWidth = cloneLoto.GetComponent<Image>().sprite.texture.width;
+                            int srcHeight = cloneLoto.GetComponent<Image>().sprite.texture.height;
 
                             float maxWidth = 130.6f;
                             float maxHeight = 20;
@@ -1641,13 +1639,13 @@ public class LeftMenuManger : UIBase
                             // Scales the logo to fit 130.6 x 20 and keeps its aspect. Example: a
                             // 200 x 40 logo at full width would be 26.1 high, over 20, so it
                             // becomes 100 x 20.
-                            if ((maxWidth / srcHeight * srcWidth) > maxHeight)
+                            if ((maxWidth / srcWidth * srcHeight) > maxHeight)
                             {
-                                cloneLoto.GetComponent<RectTransform>().sizeDelta = new Vector2(maxHeight / srcWidth * srcHeight, maxHeight);
+                                cloneLoto.GetComponent<RectTransform>().sizeDelta = new Vector2(maxHeight / srcHeight * srcWidth, maxHeight);
                             }
                             else
                             {
-                                cloneLoto.GetComponent<RectTransform>().sizeDelta = new Vector2(maxWidth, maxWidth / srcHeight * srcWidth);
+                                cloneLoto.GetComponent<RectTransform>().sizeDelta = new Vector2(maxWidth, maxWidth / srcWidth * srcHeight);
                             }
                             // Moves the logo so its top-left corner sits at the anchor, whatever
                             // its size.
